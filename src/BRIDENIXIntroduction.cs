@@ -1,5 +1,4 @@
 using UnityEngine;
-using Objects;
 using Managers;
 
 /// <summary>
@@ -28,7 +27,7 @@ public class BRIDENIXIntroduction : MonoBehaviour
         Manager.Debug.Display("Starting the logo animation", Extensions.MessageType.Message);
 
         // Only English selects its own clip; every other language plays the Bahasa animation.
-        if (Manager.Language.CurrentLanguage == LanguageManager.Languages.English)
+        if (Manager.Language.CurrentLanguage == UIGlobals.Vernacular.English)
         {
             gameObject.GetComponent<Animator>().Play("IntroductionEnglish");
         }

@@ -194,7 +194,7 @@ public class UIMenuGame : MonoBehaviour
             // object was found.
             if (raceTelem) {
                 float speed = (raceTelem.Speed() * speedReductionFactor);
-                if (Manager.Preference.Data.Units == UnitsType.Metric) {
+                if (Manager.Preference.Data.Units == UIGlobals.UnitSetting.Metric) {
                     textSpeedValue.text = (Convert_Ms_Kmh(speed)).ToString("F0");
                 }
                 else {
@@ -337,7 +337,7 @@ public class UIMenuGame : MonoBehaviour
 
         // The unit label only follows the unit preference when the language changes, while the
         // speed value reads it on every refresh.
-        if (Manager.Preference.Data.Units == UnitsType.Metric)
+        if (Manager.Preference.Data.Units == UIGlobals.UnitSetting.Metric)
         {
             textSpeedUnits.text = Manager.Language.GetString("labelRaceKmh");
         }

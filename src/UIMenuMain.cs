@@ -3,7 +3,6 @@ using UnityEngine.UI;
 
 using Managers;
 using Modules;
-using Models;
 using UIGlobals;
 
 /// <summary>
@@ -106,6 +105,7 @@ public class UIMenuMain : MonoBehaviour
         ic = gameObject.AddComponent<InternationalCodes>();
 
         ShowParent();
+        Module.ParseWrapper.ShowAnnouncement();
     }
 
     void Update()

@@ -41,7 +41,7 @@ public class UIMenuStart : MonoBehaviour
         // update static information
         textSoftwareVersion.text = Manager.Preference.Version();
         // Intro plays on every build except the Release one, overriding the inspector value.
-        playIntroduction = (Manager.Preference.Release == UIGlobals.Release.Release) ? false : true;
+        playIntroduction = (Manager.Preference.Release == UIGlobals.ReleaseSetting.Published) ? false : true;
 
         Manager.Language.Refresh();
         Manager.Canvas.Refresh();

@@ -66,7 +66,7 @@ public class UIRaceBackground : MonoBehaviour
                 tintBackground = UIGlobals.UIColor32.LC135OrangeBg;
                 break;
             case (UIGlobals.BikeColors.Petronas):
-                tintBackground = UIGlobals.UIColor32.PetronasBg;
+                tintBackground = UIGlobals.UIColor32.ObrinorBg;
                 break;
         }
 

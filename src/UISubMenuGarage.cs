@@ -401,7 +401,7 @@ public class UISubMenuGarage : MonoBehaviour {
         buttonGarageRace.gameObject.GetComponent<Image>().color = Managers.Manager.Canvas.CurrentHilight;
         buttonBikeLagenda.GetComponent<Image>().color = buttonBikeLagenda.isLocked ? UIGlobals.UIColor32.MenuDisabled : UIGlobals.UIColor32.Lagenda;
         buttonBikeLC135.GetComponent<Image>().color = buttonBikeLC135.isLocked ? UIGlobals.UIColor32.MenuDisabled : UIGlobals.UIColor32.LC135;
-        buttonBikePetronas.GetComponent<Image>().color = buttonBikePetronas.isLocked ? UIGlobals.UIColor32.MenuDisabled : UIGlobals.UIColor32.Petronas;
+        buttonBikePetronas.GetComponent<Image>().color = buttonBikePetronas.isLocked ? UIGlobals.UIColor32.MenuDisabled : UIGlobals.UIColor32.Obrinor;
         imageLagendaColor1.color = UIGlobals.UIColor32.RalleriaOrange;
         imageLagendaColor2.color = UIGlobals.UIColor32.RalleriaRed;
         imageLagendaColor3.color = UIGlobals.UIColor32.RalleriaWhite;

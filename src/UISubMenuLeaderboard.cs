@@ -455,7 +455,7 @@ public class UISubMenuLeaderboard : MonoBehaviour
 		// buttonBike4 ("Any") keeps its own colour because only the three named classes are
 		// tinted.
 		buttonBike1.GetComponent<Image>().color = UIGlobals.UIColor32.Lagenda;
-		buttonBike2.GetComponent<Image>().color = UIGlobals.UIColor32.Petronas;
+		buttonBike2.GetComponent<Image>().color = UIGlobals.UIColor32.Obrinor;
 		buttonBike3.GetComponent<Image>().color = UIGlobals.UIColor32.LC135;
 	}
 

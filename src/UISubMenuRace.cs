@@ -127,7 +127,7 @@ public class UISubMenuRace : MonoBehaviour
 		if(Modules.Module.Stages.Data.CurrentBike == UIGlobals.BikeClass.LC135)
 			bike = "Ralleria 135 LC Extreme Spirit";
 
-		else if(Modules.Module.Stages.Data.CurrentBike == UIGlobals.BikeClass.Obrinor)
+		else if(Modules.Module.Stages.Data.CurrentBike == UIGlobals.BikeClass.Petronas)
 			bike = "Obrinor Ralleria-GALVINIA";
 
 		else if(Modules.Module.Stages.Data.CurrentBikeColor == UIGlobals.BikeColors.Lagenda_ZR)
@@ -194,7 +194,7 @@ public class UISubMenuRace : MonoBehaviour
 				bikeLogoName = "lagenda115ZR";
 				break;
 
-			case UIGlobals.BikeColors.Obrinor:
+			case UIGlobals.BikeColors.Petronas:
 				bikeLogoName = "lagenda_ObrinorGALVINIA";
 				break;
 
@@ -258,7 +258,7 @@ public class UISubMenuRace : MonoBehaviour
 		string trackDistanceIndonesia;
 		string trackDistanceJapan;
 
-		if(Managers.Manager.Preference.Data.Units == UIGlobals.PrefUnits.KM)
+		if(Managers.Manager.Preference.Data.Units == UIGlobals.UnitSetting.Metric)
 		{
 			metricIcon += Managers.Manager.Language.GetString("labelDistanceKm");
 

@@ -83,7 +83,7 @@ namespace Managers {
 				case  UIGlobals.BikeClass.Lagenda: 
 					currentHilight = UIGlobals.UIColor32.Lagenda; 
 				break;
-				case UIGlobals.BikeClass.Obrinor: 
+				case UIGlobals.BikeClass.Petronas: 
 					currentHilight = UIGlobals.UIColor32.Obrinor; 
 				break;
 				case UIGlobals.BikeClass.LC135: 

@@ -208,7 +208,7 @@ namespace Modules
         {
             string header = string.Empty;
             string message = string.Empty;
-            if (Manager.Language.CurrentLanguage == Language.Languages.English)
+            if (Manager.Language.CurrentLanguage == UIGlobals.Vernacular.English)
             {
                 if (!config.TryGetValue("announceHeaderEnglish", out header))
                 {

@@ -345,8 +345,8 @@ namespace Modules
                 return false;
             }
 
-            // Check release and version
-            if (stageData.Release != UIGlobals.ReleaseSetting.Published || 
+            // Check release and version against the running build's
+            if (stageData.Release != Manager.Preference.Release || 
                 stageData.Version != Manager.Preference.DataVersion) 
             {
                 // Reset everything to default

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Extensions;
 using Modules;
-using Map;
 using Utilities;
 
 namespace UIGlobals

@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using Managers;
+using Ralleria.Common;
 using Ralleria.Common.MSK;
 
 namespace Ralleria.Race
@@ -30,7 +31,7 @@ namespace Ralleria.Race
         {
             float speed = bikeController.CurrentSpeed;
 
-            if (Manager.Preference.Data.Units == UIGlobals.SpeedUnits.KilometersPerHour)
+            if (Manager.Preference.Data.Units == UIGlobals.UnitSetting.Metric)
             {
                 return Mathf.Min(9999f, Mathf.Round(Convert_Ms_Kmh(speed)));
 

@@ -1,0 +1,4 @@
+namespace Extensions
+{
+	public enum MessageType { Error, Warning, Message, Success, Debug }
+}
