@@ -24,7 +24,7 @@ public class BikeNumber : MonoBehaviour {
 		int number;
 
 		// Validate the passed string
-		if (str.Length == 0 || str.Length >= 3 || !int.TryParse(str, out number)) {
+		if (str.Length == 0 || str.Length >= 3 || !int.TryParse(str, System.Globalization.NumberStyles.None, null, out number)) {
 			// To use to indicate invalid bitmaps.
 			str = "x";
 		} 

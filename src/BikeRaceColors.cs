@@ -29,11 +29,11 @@ public class BikeRaceColors : MonoBehaviour
 		if (bike == UIGlobals.BikeClass.LC135) {
             //Change texture file
             if (Module.Stages.Data.CurrentBikeColor == UIGlobals.BikeColors.LC135_Black) {
-				textureName = "135LC_blue";
+				textureName = "135LC_black";
 			} else if (Module.Stages.Data.CurrentBikeColor == UIGlobals.BikeColors.LC135_Blue) {
 				textureName = "135LC_blue";
 			} else {
-				textureName = "135LC_blue";
+				textureName = "135LC_orange";
 			}
 			
 			bikeCategory = "135LC";

@@ -1,5 +1,5 @@
 // Stand-in for the game engine's scripting API: physics (rays, colliders, rigidbodies, wheel colliders). There is no
-// simulation: every ray cast and ground query answers "no hit"; values set are kept.
+// simulation: every ray cast answers "no hit", a wheel's ground query answers the contact the host set; values set are kept.
 namespace UnityEngine
 {
 	public struct Ray
@@ -52,11 +52,12 @@ namespace UnityEngine
 		public float sidewaysSlip;
 	}
 
-	/// <summary>Never touches ground: isGrounded is false and GetGroundHit answers false.</summary>
+	/// <summary>Touches ground only while the host sets groundHit (the contact physics would report) with a collider.</summary>
 	public sealed class WheelCollider : Collider
 	{
 		public float radius = 0.5f, suspensionDistance = 0.3f, motorTorque, brakeTorque, steerAngle, rpm;
-		public bool isGrounded { get { return false; } }
-		public bool GetGroundHit(out WheelHit hit) { hit = default; return false; }
+		public WheelHit groundHit;
+		public bool isGrounded { get { return groundHit.collider != null; } }
+		public bool GetGroundHit(out WheelHit hit) { hit = groundHit; return isGrounded; }
 	}
 }
