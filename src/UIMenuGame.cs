@@ -299,6 +299,9 @@ public class UIMenuGame : MonoBehaviour
 
     private void OnRaceControllerPlayer(RaceId bike)
     {
+        // The player's latest line crossing starts the current lap.
+        if (bike.IsPlayer) lastLapTime = bike.FinalTime;
+
         // Laps before the last show as "n / total"; reaching the total shows "Final" instead.
         if ((bike.CurrentLap > laps) && (bike.CurrentLap < Manager.Game.RaceController.TotalLaps)) {
             textRaceLapValue.text = (bike.CurrentLap).ToString() + " / " + Manager.Game.RaceController.TotalLaps.ToString();

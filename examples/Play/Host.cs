@@ -79,10 +79,12 @@ namespace Play
 			return Changes();
 		}
 
-		/// <summary>The object of that name, on screen or not.</summary>
+		/// <summary>The object of that name, on screen or not; NAME#2 is the second of that name.</summary>
 		public static GameObject Find(string name)
 		{
-			GameObject go = GameObject.Find(name) ?? UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+			string[] n = name.Split('#');
+			int nth = n.Length > 1 ? int.Parse(n[1]) : 1;
+			GameObject go = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == n[0]).Skip(nth - 1).FirstOrDefault();
 			if (go == null) throw new ArgumentException("no object named " + name);
 			return go;
 		}
@@ -99,12 +101,9 @@ namespace Play
 			IDragHandler h = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().OfType<IDragHandler>().FirstOrDefault(m => ((MonoBehaviour)m).isActiveAndEnabled);
 			if (h == null) throw new InvalidOperationException("nothing here takes a drag");
 			PointerEventData e = new PointerEventData(null) { position = new Vector2(640f, 360f), delta = new Vector2(dx, dy) };
-			EngineHost.Execute(() =>
-			{
-				(h as IPointerDownHandler)?.OnPointerDown(e);
-				h.OnDrag(e);
-				(h as IPointerUpHandler)?.OnPointerUp(e);
-			});
+			EngineHost.Execute(() => { (h as IPointerDownHandler)?.OnPointerDown(e); h.OnDrag(e); });
+			EngineHost.Run(Settle);
+			EngineHost.Execute(() => (h as IPointerUpHandler)?.OnPointerUp(e));
 		}
 
 		/// <summary>A canvas is on screen when active, in place and not transparent.</summary>

@@ -21,8 +21,8 @@ namespace Play
 		static void RegisterRace()
 		{
 			foreach (string track in new[] { "TrackMalaysia", "TrackIndonesia", "TrackJapan" })
-				EngineHost.RegisterScene(track, () => Scene(Track));
-			EngineHost.RegisterScene("GameHUD", () => Scene(GameHUD));
+				EngineHost.RegisterScene(track, () => Track(null));
+			EngineHost.RegisterScene("GameHUD", () => GameHUD(null));
 			foreach (string bike in new[] { "Lagenda", "135LC", "Yamah-CKJ" })
 			{
 				Rider(bike + "_Race", "Player", PlayerSpeed);

@@ -15,31 +15,11 @@ namespace Play
 
 		public static void Register()
 		{
-			EngineHost.RegisterScene("MenuStart", () => Scene(MenuStart));
-			EngineHost.RegisterScene("MenuLoading", () => Scene(MenuLoading));
-			EngineHost.RegisterScene("MenuMain", () => Scene(MenuMain));
-			EngineHost.RegisterScene("MenuEnd", () => Scene(MenuEnd));
+			EngineHost.RegisterScene("MenuStart", () => MenuStart(null));
+			EngineHost.RegisterScene("MenuLoading", () => MenuLoading(null));
+			EngineHost.RegisterScene("MenuMain", () => MenuMain(null));
+			EngineHost.RegisterScene("MenuEnd", () => MenuEnd(null));
 			RegisterRace();
-		}
-
-		/// <summary>Builds a scene under an inactive root and then activates it, so every object's
-		/// Awake runs with its serialized fields filled, as on a scene load.</summary>
-		static void Scene(Action<Transform> build)
-		{
-			GameObject root = new GameObject("Scene");
-			root.SetActive(false);
-			build(root.transform);
-			// Scene objects are roots in the engine: move them out of the holder, still inactive.
-			Transform[] children = new Transform[root.transform.childCount];
-			for (int i = 0; i < children.Length; i++) children[i] = root.transform.GetChild(i);
-			foreach (Transform c in children)
-			{
-				bool active = c.gameObject.activeSelf;
-				c.gameObject.SetActive(false);
-				c.SetParent(null, true);
-				c.gameObject.SetActive(active);
-			}
-			UnityEngine.Object.Destroy(root);
 		}
 
 		static Camera MainCamera(Transform scene, string name = "Main Camera")

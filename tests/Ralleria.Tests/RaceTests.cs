@@ -117,6 +117,7 @@ namespace Ralleria.Tests
 			s = Lap(w, P) + w.Run("wait 0.3");
 			Assert.Contains("TextRaceLapValue: 2 / 3", s);
 			Assert.Matches("TextTimerBestLapValue: 00:0\\d\\.\\d\\d", s);
+			Assert.Contains("TextTimerCurrentValue: 00:00.", s);
 			Assert.Contains("TextRaceLapValue: Final", Lap(w, P) + w.Run("wait 0.3"));
 
 			// The map holds a marker per rider, the player's last; it moves as the player rides.
