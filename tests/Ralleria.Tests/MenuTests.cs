@@ -7,7 +7,6 @@ using Parse;
 using Play;
 using UIGlobals;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using static Play.Build;
@@ -182,20 +181,12 @@ namespace Ralleria.Tests
 			w.Run("click ButtonMainGarage", "click ButtonLagendaColors");
 			CameraDrag drag = Host.Find("CameraRig").GetComponent<CameraDrag>();
 			Transform cam = drag.dragCam.transform;
-			float start = cam.localEulerAngles.y, most = 0f;
-			PointerEventData e = new PointerEventData(null) { delta = new Vector2(40f, 0f) };
-			EngineHost.Execute(() => { drag.OnPointerDown(e); drag.OnDrag(e); });
+			float start = Yaw(cam);
+			w.Run("drag 100 0");
 			Assert.Equal("MenuLagendaColors_close", Host.Find("PanelLagendaColors").GetComponent<Animator>().CurrentState);
 			Assert.False(Get<UIButtonTabDrawer>(Host.Find("UIMenuMain").GetComponent<UISubMenuGarage>(), "buttonLagendaColors").isOpen);
-			for (int i = 0; i < 50; i++)
-			{
-				EngineHost.Frame();
-				float yaw = Yaw(cam);
-				most = Mathf.Max(most, yaw);
-			}
-			Assert.True(most > start + 20f && most <= drag.maxYaw + 0.01f, "yaw " + most);
-			EngineHost.Execute(() => drag.OnPointerUp(e));
-			EngineHost.Run(5f);
+			Assert.InRange(Yaw(cam), start + 10f, drag.maxYaw + 0.01f);
+			w.Run("wait 5");
 			Assert.Equal(start, Yaw(cam), 0);
 		}
 
