@@ -99,19 +99,9 @@ namespace Zendero.Vehicle
 		}
 	}
 
-	public class WheelEnhance : MonoBehaviour
-	{
-		public float poppedHeight, poppedRadius;
-		public PhysicMaterial mat;
+	public class WheelEnhance : global::Vehicle.Common.RvpWheelEnhance { }
 
-		public void Start() { if (mat == null) { mat = new PhysicMaterial(); } }
-	}
-
-	public class TireMarkScript : MonoBehaviour
-	{
-		public bool done, isSmooth;
-		public Material rimMaterial;
-	}
+	public class TireMarkScript : global::Vehicle.Common.TireMarkScript { }
 }
 
 namespace Zendero.Common
