@@ -34,10 +34,15 @@ namespace Play
 		readonly StringBuilder log = new StringBuilder();
 		List<string> last = new List<string>();
 
+		/// <summary>Sounds are told once, through whichever host prints now.</summary>
+		static Host()
+		{
+			AudioSource.Played += c => { if (c != null) EngineHost.Output("sound " + c.name); };
+		}
+
 		public Host()
 		{
 			EngineHost.Output = s => log.AppendLine(s);
-			AudioSource.Played += c => { if (c != null) log.AppendLine("sound " + c.name); };
 		}
 
 		/// <summary>Registers the scenes and loads the first one.</summary>
