@@ -607,10 +607,11 @@ public class UISubMenuOptions : MonoBehaviour
     {
         if (confirm)
         {
-            // Stage progress is reset and saved before the stored racer name is deleted; a
-            // cancelled popup leaves both untouched.
+            // Stage progress is reset and saved before the stored racer name is deleted, then the
+            // menus are refreshed to show it; a cancelled popup leaves all untouched.
             Modules.Module.Stages.ResetAndSave();
             Modules.Module.ParseWrapper.DeleteRacingName();
+            Managers.Manager.Canvas.Refresh();
         }
     }
 

@@ -97,7 +97,7 @@ namespace Play
 		void Click(string name)
 		{
 			Button b = Find(name).GetComponent<Button>();
-			if (b == null || !b.gameObject.activeInHierarchy || !b.interactable || !OnScreen(b.transform)) throw new InvalidOperationException(name + " is not a button on screen");
+			if (b == null || !b.gameObject.activeInHierarchy || !b.IsInteractable() || !OnScreen(b.transform)) throw new InvalidOperationException(name + " is not a button on screen");
 			EngineHost.Execute(() => b.onClick.Invoke());
 		}
 
@@ -111,17 +111,18 @@ namespace Play
 			EngineHost.Execute(() => (h as IPointerUpHandler)?.OnPointerUp(e));
 		}
 
-		/// <summary>A canvas is on screen when active, in place and not transparent.</summary>
+		/// <summary>On screen: no canvas group above it is transparent, and its place (the UI offsets from the screen's
+		/// centre) lies within the screen.</summary>
 		static bool OnScreen(Transform t)
 		{
+			Vector3 at = Vector3.zero;
 			for (; t != null; t = t.parent)
 			{
-				UICanvasSwitcher s = t.GetComponent<UICanvasSwitcher>();
 				CanvasGroup g = t.GetComponent<CanvasGroup>();
 				if (g != null && g.alpha <= 0.01f) return false;
-				if (s != null && t.localPosition != Vector3.zero) return false;
+				if (t is RectTransform) at += t.localPosition;
 			}
-			return true;
+			return Mathf.Abs(at.x) <= UnityEngine.Screen.width / 2f && Mathf.Abs(at.y) <= UnityEngine.Screen.height / 2f;
 		}
 
 		/// <summary>Texts, buttons and sliders of the canvases on screen.</summary>
@@ -142,14 +143,14 @@ namespace Play
 		{
 			foreach (Transform c in t)
 			{
-				if (!c.gameObject.activeInHierarchy || c.GetComponent<CanvasGroup>() != null && !OnScreen(c)) continue;
+				if (!c.gameObject.activeInHierarchy || !OnScreen(c)) continue;
 				Button b = c.GetComponent<Button>();
 				Slider s = c.GetComponent<Slider>();
 				Text x = c.GetComponent<Text>();
 				if (b != null)
 				{
 					Text label = c.GetComponentInChildren<Text>();
-					lines.Add(indent + "(" + c.name + ") \"" + (label != null && label.enabled ? label.text : "") + "\"" + (b.interactable ? "" : " [off]"));
+					lines.Add(indent + "(" + c.name + ") \"" + (label != null && label.enabled ? label.text : "") + "\"" + (b.IsInteractable() ? "" : " [off]"));
 					continue;
 				}
 				if (s != null) lines.Add(indent + "<" + c.name + "> " + s.value.ToString("0.##"));

@@ -1,5 +1,6 @@
 // Stand-in for the cloud backend's server: an in-process store of classes -> objects, users, session and config,
-// persisted as JSON under Folder (data.json, session.json, config.json, config.cache.json).
+// persisted as JSON under Folder (data.json, read again when changed from outside; session.json, config.json,
+// config.cache.json). Like an online backend it answers a call later: on the engine's frame Latency seconds on.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,6 +20,7 @@ namespace Parse
         static readonly object Lock = new object();
         static string folder;
         static Dictionary<string, Dictionary<string, Rec>> classes;
+        static DateTime classesRead;
         static ParseUser current;
         static bool sessionRead;
         static ParseConfig config;
@@ -37,15 +39,17 @@ namespace Parse
 
         static Dictionary<string, Rec> Class(string cls)
         {
-            if (classes == null)
+            DateTime changed = File.GetLastWriteTimeUtc(PathOf("data.json"));
+            if (classes == null || changed != classesRead)
             {
-                classes = new Dictionary<string, Dictionary<string, Rec>>();
+                var read = new Dictionary<string, Dictionary<string, Rec>>();
                 if (File.Exists(PathOf("data.json")))
                     using (var doc = JsonDocument.Parse(File.ReadAllText(PathOf("data.json"))))
                         foreach (var c in doc.RootElement.EnumerateObject())
-                            classes[c.Name] = c.Value.EnumerateObject().ToDictionary(o => o.Name, o => new Rec { Id = o.Name,
+                            read[c.Name] = c.Value.EnumerateObject().ToDictionary(o => o.Name, o => new Rec { Id = o.Name,
                                 Created = o.Value.GetProperty("createdAt").GetDateTime(), Updated = o.Value.GetProperty("updatedAt").GetDateTime(),
                                 F = (Dictionary<string, object>)FromJson(o.Value.GetProperty("fields")) });
+                (classes, classesRead) = (read, changed);
             }
             if (!classes.TryGetValue(cls, out var d)) classes[cls] = d = new Dictionary<string, Rec>();
             return d;
@@ -57,6 +61,7 @@ namespace Parse
             var root = classes.ToDictionary(c => c.Key, c => c.Value.ToDictionary(o => o.Key, o => new Dictionary<string, object> {
                 ["createdAt"] = o.Value.Created, ["updatedAt"] = o.Value.Updated, ["fields"] = ToJson(o.Value.F) }));
             File.WriteAllText(PathOf("data.json"), JsonSerializer.Serialize(root, new JsonSerializerOptions { WriteIndented = true }));
+            classesRead = File.GetLastWriteTimeUtc(PathOf("data.json"));
         }
 
         internal static Rec Save(string cls, string id, Dictionary<string, object> fields)
@@ -240,10 +245,15 @@ namespace Parse
         /// <summary>Reads a stored value as T, converting numbers (a stored long/double read as int/float etc.).</summary>
         internal static T To<T>(object v) => v is T t ? t : (T)Convert.ChangeType(v, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T), CultureInfo.InvariantCulture);
 
-        internal static System.Threading.Tasks.Task<T> Run<T>(Func<T> f)
+        /// <summary>Seconds (unscaled) from a call to its answer.</summary>
+        public const float Latency = 0.3f;
+
+        /// <summary>Does the call's work and completes its task in the frame Latency seconds on, continuing on the
+        /// engine's scheduler; a failure faults it with a ParseException.</summary>
+        internal static System.Threading.Tasks.Task<T> Run<T>(Func<T> f) => UnityEngine.EngineHost.After(Latency).ContinueWith(_ =>
         {
-            try { return System.Threading.Tasks.Task.FromResult(f()); }
-            catch (Exception e) { return System.Threading.Tasks.Task.FromException<T>(e as ParseException ?? new ParseException(ParseException.ErrorCode.OtherCause, e.Message)); }
-        }
+            try { return f(); }
+            catch (Exception e) when (!(e is ParseException)) { throw new ParseException(ParseException.ErrorCode.OtherCause, e.Message); }
+        }, UnityEngine.EngineHost.Scheduler);
     }
 }

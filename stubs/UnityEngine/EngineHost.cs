@@ -1,5 +1,6 @@
-// Stand-in for the game engine's player loop: scenes, resources, the frame loop (Start/Update/coroutines/
-// LateUpdate/destroys/level loads), input feeding and a single-thread task scheduler for script continuations.
+// Stand-in for the game engine's player loop: scenes, resources, the frame loop (Start/FixedUpdate/physics step/
+// Update/coroutines/LateUpdate/destroys/level loads), input feeding and a single-thread task scheduler for script
+// continuations, with timed tasks for answers that arrive on a later frame.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -20,6 +21,7 @@ namespace UnityEngine
 		static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
 		static readonly Queue<(int level, bool additive)> loads = new Queue<(int, bool)>();
 		static readonly List<Component> deferred = new List<Component>();
+		static readonly List<(double due, TaskCompletionSource done)> timers = new List<(double, TaskCompletionSource)>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static readonly FrameScheduler scheduler = new FrameScheduler();
 		internal static bool loading;
@@ -40,6 +42,15 @@ namespace UnityEngine
 		public static TaskScheduler Scheduler => scheduler;
 
 		public static void RegisterScene(string name, Action build) { scenes.Add((name, build)); }
+
+		/// <summary>Completes at the start of the first frame at least that many unscaled seconds from now, so what
+		/// continues it on Scheduler runs after that frame's updates.</summary>
+		public static Task After(float seconds)
+		{
+			var done = new TaskCompletionSource();
+			timers.Add((Time.real + seconds - 1e-6, done));
+			return done.Task;
+		}
 
 		/// <summary>An asset for Resources.Load; a GameObject becomes a prefab (outside the scene, cloned by Instantiate).</summary>
 		public static void RegisterResource(string path, Object asset)
@@ -70,6 +81,7 @@ namespace UnityEngine
 				Time.real += deltaTime;
 				Time.deltaTime = deltaTime * Time.timeScale;
 				Time.now += Time.deltaTime;
+				foreach (var t in timers.Where(t => t.due <= Time.real).ToArray()) { timers.Remove(t); t.done.SetResult(); }
 				Component[] live = Live();
 				foreach (Component c in live)
 					if (Alive(c) && !c.started)
@@ -81,6 +93,7 @@ namespace UnityEngine
 				{
 					Time.fixedDeltaTime = Time.deltaTime;
 					Each(live, "FixedUpdate");
+					foreach (WheelCollider w in live.OfType<WheelCollider>()) if (Alive(w)) w.Step();
 				}
 				Each(live, "Update");
 				Coroutine.Step(false);
@@ -104,7 +117,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject g in objects.ToArray()) if (g.transform.parent == null) Object.DestroyNow(g);
-			objects.Clear(); destroys.Clear(); asyncLoads.Clear(); scenes.Clear(); loads.Clear(); deferred.Clear(); Coroutine.all.Clear();
+			objects.Clear(); destroys.Clear(); asyncLoads.Clear(); scenes.Clear(); loads.Clear(); deferred.Clear(); timers.Clear(); Coroutine.all.Clear();
 			Resources.registered.Clear(); Resources.cache.Clear();
 			Input.held.Clear(); Input.down.Clear(); Input.up.Clear(); Input.release.Clear();
 			Time.now = Time.real = 0; Time.deltaTime = Time.unscaledDeltaTime = 0; Time.timeScale = 1; Time.fixedDeltaTime = 0.02f; Time.frameCount = 0;

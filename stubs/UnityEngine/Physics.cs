@@ -1,5 +1,6 @@
 // Stand-in for the game engine's scripting API: physics (rays, colliders, rigidbodies, wheel colliders). There is no
-// simulation: every ray cast answers "no hit", a wheel's ground query answers the contact the host set; values set are kept.
+// simulation: every ray cast answers "no hit", a wheel's ground query answers the contact the host set, as of the last
+// physics step; values set are kept.
 namespace UnityEngine
 {
 	public struct Ray
@@ -52,12 +53,15 @@ namespace UnityEngine
 		public float sidewaysSlip;
 	}
 
-	/// <summary>Touches ground only while the host sets groundHit (the contact physics would report) with a collider.</summary>
+	/// <summary>Touches ground only while the host sets groundHit (the contact physics would report) with a collider;
+	/// a contact set takes effect at the frame's physics step, after FixedUpdate and before Update.</summary>
 	public sealed class WheelCollider : Collider
 	{
 		public float radius = 0.5f, suspensionDistance = 0.3f, motorTorque, brakeTorque, steerAngle, rpm;
 		public WheelHit groundHit;
-		public bool isGrounded { get { return groundHit.collider != null; } }
-		public bool GetGroundHit(out WheelHit hit) { hit = groundHit; return isGrounded; }
+		WheelHit contact;
+		public bool isGrounded { get { return contact.collider != null; } }
+		public bool GetGroundHit(out WheelHit hit) { hit = contact; return isGrounded; }
+		internal void Step() { contact = groundHit; }
 	}
 }

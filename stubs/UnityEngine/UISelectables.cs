@@ -29,6 +29,17 @@ namespace UnityEngine.UI
 		public bool interactable = true;
 		public ColorBlock colors = ColorBlock.defaultColorBlock;
 		public Graphic targetGraphic;
+
+		/// <summary>Takes input when it and each CanvasGroup above it are interactable, up to a group that ignores its parents.</summary>
+		public bool IsInteractable()
+		{
+			for (Transform t = transform; interactable && t != null; t = t.parent)
+			{
+				CanvasGroup g = t.GetComponent<CanvasGroup>();
+				if (g != null && (!g.interactable || g.ignoreParentGroups)) return g.interactable;
+			}
+			return interactable;
+		}
 	}
 
 	public class Button : Selectable

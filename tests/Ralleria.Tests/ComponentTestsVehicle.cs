@@ -116,7 +116,7 @@ namespace Ralleria.Tests
 			public VehicleParentBase vehicle;
 			public WheelCollider collider;
 			public Component script, colScript;
-			public AudioSource screech, pop;
+			public AudioSource screech, pop, hit;
 			public ParticleSystem spark;
 		}
 
@@ -144,10 +144,12 @@ namespace Ralleria.Tests
 			r.wheel = Obj("Wheel", r.car.transform);
 			r.tire = Obj("Tire", r.wheel.transform);
 			r.screech = Sound("Screech", r.wheel);
+			r.screech.loop = true;
 			r.pop = Sound("Pop", r.wheel);
+			r.hit = Sound("Hit", r.wheel);
 			r.script = Add(r.wheel, zendero ? typeof(Zendero.Vehicle.CarWheelScript) : typeof(RvpWheel),
 				zendero ? "wheelCol" : "wheelCollider", r.collider, "car", r.car.transform, "screech", r.screech,
-				"popSound", r.pop, "tire", r.tire.transform, "rimScrape", Clip("RimScrape"));
+				"popSound", r.pop, "tire", r.tire.transform, "rimScrape", Clip("RimScrape"), "hitSnd", r.hit, "tireSnd", new[] { Clip("TireHit") });
 
 			GameObject mark = Part("TireMark");
 			mark.AddComponent(zendero ? typeof(Zendero.Vehicle.TireMarkScript) : typeof(global::Vehicle.Common.TireMarkScript));
@@ -186,14 +188,17 @@ namespace Ralleria.Tests
 			r.collider.rpm = 300f;
 			r.collider.steerAngle = 25f;
 			r.vehicle.spawnTime = 100f;
-			Step(0.1f);
+			Step(1.1f);
 			Assert.NotEqual(0f, r.wheel.transform.localEulerAngles.z);
 			Assert.Equal(25f, r.wheel.transform.localEulerAngles.y, 3);
 
-			// sliding sideways on the road: screech and a growing skid mark laid on the road
+			// landing on the road after over a second in the air, sliding sideways: the landing sound, screech and a
+			// growing skid mark laid on the road
 			r.vehicle.forwardSpeed = 10f;
 			r.collider.groundHit = new WheelHit { collider = r.road.GetComponent<Collider>(), normal = Vector3.up, point = new Vector3(0f, 0f, 1f), sidewaysSlip = 6f };
 			Step(0.2f);
+			Assert.True(r.hit.isPlaying);
+			Assert.Equal("TireHit", r.hit.clip.name);
 			Assert.True(r.screech.isPlaying);
 			Assert.True(r.screech.volume > 0f);
 			Transform mark = r.road.transform.GetChild(0);

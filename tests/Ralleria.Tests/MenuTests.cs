@@ -43,10 +43,10 @@ namespace Ralleria.Tests
 		{
 			ParseObject o = new ParseObject(track.ToString());
 			o["parentId"] = "someone"; o["racingName"] = name; o["bikeClass"] = bike.ToString(); o["countryCode"] = country; o["timeSecs"] = secs;
-			o.SaveAsync().Wait();
+			World.Answer(o.SaveAsync());
 		}
 
-		static List<ParseObject> Entries(TrackLocation track) { return ParseObject.GetQuery(track.ToString()).FindAsync().Result.ToList(); }
+		static List<ParseObject> Entries(TrackLocation track) { return World.Answer(ParseObject.GetQuery(track.ToString()).FindAsync()).ToList(); }
 
 		[Fact]
 		public void MainMenuOpensEachMenuEscapeReturnsAndTheOuterButtonsAct()
@@ -214,6 +214,7 @@ namespace Ralleria.Tests
 			Assert.Contains("TextProfileCountry: Malaysia\n", card);
 			Assert.Contains("TextProfileCode: MY\n", card);
 			Assert.Equal("my", Host.Find("ImageProfileFlag").GetComponent<Image>().sprite.name);
+			w.Run("wait 1");
 			ParseServer.Reset();
 			Assert.Equal("Ali", ParseUser.CurrentUser["playerName"]);
 			Assert.Equal("07", ParseUser.CurrentUser["playerNumber"]);
@@ -282,17 +283,21 @@ namespace Ralleria.Tests
 			Entry(TrackLocation.Malaysia, "Dewi", BikeClass.Lagenda, "TH", 130.75f);
 			Entry(TrackLocation.Japan, "Eko", BikeClass.Petronas, "ID", 140f);
 
-			w.Run("click ButtonMainLeaderboard");
+			string pending = w.Run("click ButtonMainLeaderboard");
+			Assert.Contains("TextLoadingInformation: Requesting", pending);
+			Assert.Empty(Rows());
+			w.Run("wait 1");
+			Assert.DoesNotContain("TextLoadingInformation", w.Show());
 			Assert.Equal(new[] { "1 Budi Lagenda 115Z  ID 01:58.25 id", "2 Ali Lagenda 115Z  MY 02:05.50 my", "3 Dewi Lagenda 115Z  TH 02:10.75 th" }, Rows());
 			Assert.Equal(new[] { 0.9f, 0.8f, 0.9f }, Items().Select(i => i.Background.color.r).ToArray());
 			Assert.Equal(5 * 40f, Host.Find("PanelLeaderboardItems").GetComponent<RectTransform>().sizeDelta.y);
 
-			w.Run("click ButtonBoardBikeSelect", "click ButtonBoardAny");
+			w.Run("click ButtonBoardBikeSelect", "click ButtonBoardAny", "wait 1");
 			Assert.Equal(new[] { "Chen", "Budi", "Ali", "Dewi" }, Rows().Select(r => r.Split(' ')[1]));
-			string japan = w.Run("click ButtonTrackSelect", "click ButtonBoardJapan");
+			string japan = w.Run("click ButtonTrackSelect", "click ButtonBoardJapan", "wait 1");
 			Assert.Contains("(ButtonTrackSelect) \"Japan\"", japan);
 			Assert.Equal(new[] { "1 Eko Petronas Ralleria-CKJ ID 02:20.00 id" }, Rows());
-			w.Run("click ButtonBoardBikeSelect", "click ButtonBoardLC135");
+			w.Run("click ButtonBoardBikeSelect", "click ButtonBoardLC135", "wait 1");
 			Assert.Empty(Rows());
 			Assert.Equal(2, Host.Find("PanelLeaderboardItems").transform.childCount);
 		}
@@ -313,12 +318,11 @@ namespace Ralleria.Tests
 		{
 			using World w = Menu();
 			Entry(TrackLocation.Malaysia, "Budi", BikeClass.Lagenda, "ID", 118.25f);
-			w.Run("click ButtonMainLeaderboard");
+			w.Run("click ButtonMainLeaderboard", "wait 1");
 			Assert.Single(Rows());
 			File.WriteAllText(Path.Combine(w.Backend, "data.json"), "not json");
-			ParseServer.Reset();
-			string screen = w.Run("click ButtonLeaderboardRefresh");
-			Assert.Contains("TextLoadingInformation: *** ERROR ***", screen);
+			w.Run("click ButtonLeaderboardRefresh", "wait 1");
+			Assert.Contains("TextLoadingInformation: *** ERROR ***", w.Show());
 			Assert.Empty(Rows());
 			Assert.True(Host.Find("ButtonTrackSelect").GetComponent<Button>().interactable);
 		}
@@ -369,8 +373,10 @@ namespace Ralleria.Tests
 			EngineHost.Execute(() => Module.ParseWrapper.SendRaceResult(TrackLocation.Japan, BikeClass.Lagenda, 130f));
 			Entry(TrackLocation.Malaysia, "Budi", BikeClass.Lagenda, "ID", 118.25f);
 			Assert.Contains("PopupMessage: Reset your game progress?", w.Run("click ButtonMainOptions", "click ButtonOptionReset", "click ButtonReset"));
-			w.Run("click " + answer);
+			w.Run("click " + answer, "wait 1");
 			Assert.Equal(reset, Module.Stages.Data.Lagenda.Indonesia.Locked);
+			w.Run("click ButtonOptionsClose", "click ButtonMainRace");
+			Assert.Equal(reset, Shown("ImageTrackLockedIndonesia"));
 			Assert.Equal(!reset, Module.Stages.Data.Lagenda.Malaysia.Passed);
 			Assert.Equal(reset ? 1 : 2, Entries(TrackLocation.Malaysia).Count);
 			Assert.Equal(reset ? 0 : 1, Entries(TrackLocation.Japan).Count);

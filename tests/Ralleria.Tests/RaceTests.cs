@@ -172,10 +172,11 @@ namespace Ralleria.Tests
 		}
 
 		[Fact]
-		public void PlacingsSortByDistanceSoPassingChangesThePlace()
+		public void PlacingsSortByDistanceSoPassingChangesThePlaceAlsoAfterAPause()
 		{
 			using World w = Racing();
 			Assert.Contains("TextRacePlacingValue: 1 / 3", w.Run("wait 1.1"));
+			w.Run("key Escape", "click ButtonPopupClose");
 			string s = w.Run("cross " + D + " Checkpoint0", "cross " + D + " Checkpoint1", "cross " + D + " Checkpoint2", "wait 1.1");
 			Assert.Contains("TextRacePlacingValue: 2 / 3", s);
 			Assert.Same(Id(D), Race.CurrentPlacings[0]);
@@ -208,7 +209,8 @@ namespace Ralleria.Tests
 			float total = Id(P).FinalTime - 1.15f;
 			Assert.Equal(total, Module.Stages.Data.Lagenda.Malaysia.BestTime, 3);
 			Assert.Equal(TrackLocation.Indonesia, Module.Stages.Data.ProgressTrack);
-			ParseObject sent = Assert.Single(ParseObject.GetQuery("Malaysia").FindAsync().Result);
+			w.Run("wait 1");
+			ParseObject sent = Assert.Single(World.Answer(ParseObject.GetQuery("Malaysia").FindAsync()));
 			Assert.Equal(total, sent.Get<float>("timeSecs"), 3);
 			Assert.Equal("Lagenda", sent.Get<string>("bikeClass"));
 
@@ -242,7 +244,8 @@ namespace Ralleria.Tests
 			Assert.Contains("TextProgressInfo: Win the race to unlock the next stage.", s);
 			Assert.Contains("(ButtonResultsContinue) \"Continue\" [off]", s);
 			Assert.Equal(0f, Module.Stages.Data.Lagenda.Malaysia.BestTime);
-			Assert.Empty(ParseObject.GetQuery("Malaysia").FindAsync().Result);
+			w.Run("wait 1");
+			Assert.Empty(World.Answer(ParseObject.GetQuery("Malaysia").FindAsync()));
 
 			w.Run("click ButtonResultsReplay", "wait 0.5");
 			Assert.Equal("TrackMalaysia", Application.loadedLevelName);
@@ -258,9 +261,9 @@ namespace Ralleria.Tests
 			Func<int, float, int, int, string> show = (place, time, logos, times) =>
 			{
 				EngineHost.Execute(() => results.Show(place, time, logos, times));
-				return w.Run("wait 0.2");
+				return w.Run("wait 1");
 			};
-			float Sent() => ParseObject.GetQuery("Malaysia").FindAsync().Result.Single().Get<float>("timeSecs");
+			float Sent() => World.Answer(ParseObject.GetQuery("Malaysia").FindAsync()).Single().Get<float>("timeSecs");
 
 			string s = show(3, 95f, 3, 4);
 			Assert.Contains("TextResultsPositionValue: 3rd", s);
@@ -268,7 +271,7 @@ namespace Ralleria.Tests
 			Assert.Contains("TextResultsTimeBonusTime: -00:00.60", s);
 			Assert.Contains("TextResultsTotalTime: 01:31.40", s);
 			Assert.Contains("TextResultsPositionValue: 5th", show(5, 95f, 0, 0));
-			Assert.Empty(ParseObject.GetQuery("Malaysia").FindAsync().Result);
+			Assert.Empty(World.Answer(ParseObject.GetQuery("Malaysia").FindAsync()));
 
 			show(1, 100f, 0, 0);
 			Assert.Equal(100f, Sent());

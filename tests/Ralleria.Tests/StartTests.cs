@@ -26,6 +26,7 @@ namespace Ralleria.Tests
 			Assert.Contains("(ButtonStart) \"Start\"", w.Run("click ButtonLanguage"));
 
 			Assert.Contains("[CanvasPopup]", w.Run("key Escape"));
+			Assert.Contains("ButtonLanguage is not a button on screen", w.Run("click ButtonLanguage"));
 			w.Run("click ButtonPopupOkay");
 			Assert.Equal("MenuEnd", Application.loadedLevelName);
 			Assert.True(EngineHost.QuitRequested);
@@ -115,48 +116,50 @@ namespace Ralleria.Tests
 		public void FirstStartSignsTheDeviceUpAndLaterStartsReuseTheSession()
 		{
 			using World w = new World();
+			w.Run("wait 1");
 			ParseUser user = ParseUser.CurrentUser;
 			Assert.NotNull(user);
 			Assert.Equal("", Module.Profile.Data.PlayerName);
 
 			user["playerName"] = "Rider";
-			user.SaveAsync().Wait();
+			World.Answer(user.SaveAsync());
 			ParseServer.Reset();
-			string output = w.Start();
+			string output = w.Start() + w.Run("wait 1");
 			Assert.Contains("LoginSessionCurrent", output);
 			Assert.DoesNotContain("UserCreateSuccess", output);
 			Assert.Equal("Rider", Module.Profile.Data.PlayerName);
-			Assert.Single(ParseUser.GetQuery("_User").FindAsync().Result);
+			Assert.Single(World.Answer(ParseUser.GetQuery("_User").FindAsync()));
 		}
 
 		[Fact]
 		public void LoggedOutDeviceLogsBackInWithoutSigningUpAgain()
 		{
 			using World w = new World();
+			w.Run("wait 1");
 			ParseUser.LogOut();
 			ParseServer.Reset();
-			string output = w.Start();
+			string output = w.Start() + w.Run("wait 1");
 			Assert.Contains("LoginSuccess", output);
 			Assert.DoesNotContain("UserCreateSuccess", output);
 			Assert.NotNull(ParseUser.CurrentUser);
-			Assert.Single(ParseUser.GetQuery("_User").FindAsync().Result);
+			Assert.Single(World.Answer(ParseUser.GetQuery("_User").FindAsync()));
 		}
 
 		[Fact]
 		public void AppOpenedIsRecordedAndTheConfigIsFetchedOrTakenFromTheCache()
 		{
 			using World w = new World();
-			Assert.Contains("Failed to fetch. Using Cached Config.", w.Start());
-			Assert.NotEmpty(ParseObject.GetQuery("_Analytics").WhereEqualTo("event", "AppOpened").FindAsync().Result);
+			Assert.Contains("Failed to fetch. Using Cached Config.", w.Start() + w.Run("wait 1"));
+			Assert.NotEmpty(World.Answer(ParseObject.GetQuery("_Analytics").WhereEqualTo("event", "AppOpened").FindAsync()));
 
 			File.WriteAllText(Path.Combine(w.Backend, "config.json"), "{\"announceHeaderEnglish\": \"News\"}");
-			Assert.Contains("Config retrieved", w.Start());
+			Assert.Contains("Config retrieved", w.Start() + w.Run("wait 1"));
 			Assert.True(Build.Get<ParseConfig>(Module.ParseWrapper, "config").TryGetValue("announceHeaderEnglish", out string header));
 			Assert.Equal("News", header);
 
 			File.Delete(Path.Combine(w.Backend, "config.json"));
 			ParseServer.Reset();
-			Assert.Contains("Using Cached Config", w.Start());
+			Assert.Contains("Using Cached Config", w.Start() + w.Run("wait 1"));
 			Assert.True(Build.Get<ParseConfig>(Module.ParseWrapper, "config").TryGetValue("announceHeaderEnglish", out header));
 		}
 

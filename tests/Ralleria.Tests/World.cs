@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using Parse;
 using Play;
 using UnityEngine;
@@ -35,6 +36,16 @@ namespace Ralleria.Tests
 		}
 
 		public string Show() { return Host.Run("show"); }
+
+		/// <summary>A backend call of the test's own: the game runs until the backend has answered it.</summary>
+		public static void Answer(Task call)
+		{
+			EngineHost.Run(ParseServer.Latency);
+			Assert.True(call.IsCompleted);
+			call.GetAwaiter().GetResult();
+		}
+
+		public static T Answer<T>(Task<T> call) { Answer((Task)call); return call.Result; }
 
 		public void Dispose()
 		{

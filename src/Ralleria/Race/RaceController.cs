@@ -213,9 +213,11 @@ namespace Ralleria.Race
 
         private void Update()
         {
-            // Re-sorts at most once per delay (1 s), and only while Started. currentPlacings stays
-            // null until StartRace, and placings stop updating once the race finishes.
-            if (currentState == RaceControllerActivity.Started && Time.time > previousUpdate + delay)
+            // Re-sorts at most once per delay (1 s) while the race runs: Started, or Continue once a
+            // pause is closed. currentPlacings stays null until StartRace, and placings stop updating
+            // once the race finishes.
+            if ((currentState == RaceControllerActivity.Started || currentState == RaceControllerActivity.Continue && currentPlacings != null)
+                && Time.time > previousUpdate + delay)
             {
                 // sort list by distance travelled
                 currentPlacings.Sort(sortByPosition);
