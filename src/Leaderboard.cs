@@ -31,7 +31,7 @@ public class Leaderboard : MonoBehaviour {
 		// Initialise some steps in processing
 		PublishEvent(LeaderboardActivity.REQUESTING);
 		
-		players = new List<LeaderboardData> ();
+		List<LeaderboardData> list = players = new List<LeaderboardData> ();
 
 		string trackClass = trackEnum.ToString ();
 		string bikeClass = bikeEnum.ToString ();
@@ -48,6 +48,9 @@ public class Leaderboard : MonoBehaviour {
 		// Async query 
 		query.FindAsync().ContinueWith(task =>  {
 
+			// A later GetPlayers has replaced this lookup: its answer belongs to no list shown.
+			if (list != players) return;
+
 			if (task.IsCanceled || task.IsFaulted) {
 				PublishEvent(LeaderboardActivity.ERROR);
 			} else {
@@ -59,7 +62,7 @@ public class Leaderboard : MonoBehaviour {
 
 				// This is the data we want to rank at this point.
 				foreach (ParseObject obj in results) {
-					players.Add(new LeaderboardData 				{ 
+					list.Add(new LeaderboardData 				{ 
 						PlayerName = obj.Get<string> ("racingName"), 
 						PlayerBike = obj.Get<string>("bikeClass"), 
 						PlayerCountryCode = obj.Get<string>("countryCode"), 

@@ -11,8 +11,7 @@ public class UICanvasSwitcher : MonoBehaviour
 	private RectTransform thisPanel;
 
 	/// <summary>
-	/// Both fades can be active at once; fade-in runs after fade-out in the same frame and shares
-	/// alpha.
+	/// Fade-in and fade-out share alpha; a fade-in stops a running fade-out.
 	/// </summary>
 	private bool isFadingOut;
 	private bool isFadingIn;
@@ -100,6 +99,7 @@ public class UICanvasSwitcher : MonoBehaviour
 		thisPanel.localPosition = Vector3.zero;
 		
 		alpha = 0;
+		isFadingOut = false;
 		isFadingIn = true;
 		fadeSpeed = speed;
 	}

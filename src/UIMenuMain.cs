@@ -111,21 +111,22 @@ public class UIMenuMain : MonoBehaviour
     void Update()
     {
         // Escape closes an open popup first; otherwise it returns to the main canvas and resets
-        // the camera.
-        if (Input.GetKeyDown(KeyCode.Escape))
+        // the camera. On the main canvas itself (interactable only while shown and uncovered),
+        // Escape or Return offers to quit.
+        if (Input.GetKeyDown(KeyCode.Escape) && !canvasMain.Interactable)
         {
             // If dialog canvas is currently active pressing escape will close it and just return to the parent menu.
             if (Manager.Canvas.IsShowing)
             {
                 Manager.Canvas.HidePopup();
             }
-            // If the main canvas is currently active [eg Race, Team, Garage] and escape is pressed return to parent.
+            // If a sub-menu canvas is currently active [eg Race, Team, Garage] and escape is pressed return to parent.
             else
             {
                 ShowParent();
             }
         }
-        else if (Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Return))
+        else if (canvasMain.Interactable && (Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Return)))
         {
             Manager.Audio.PlayMenuChange();
             Manager.Canvas.ShowPopup(Manager.Language.GetString("messagePopupHeader"), Manager.Language.GetString("messagePopupQuit"), Manager.Language.GetString("buttonOkay"), ReturnCallback);

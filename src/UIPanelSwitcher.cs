@@ -50,8 +50,7 @@ public class UIPanelSwitcher : MonoBehaviour
             canvasGroup.alpha = alpha;
         }
 
-        // Both fades can be set at once; the flags are not cleared against each other, so callers
-        // should start only one.
+        // A fade-in clears the fade-out flag, so a panel fading out comes back when faded in.
         if (isFadingIn == true)
         {
             alpha += (fadeSpeed * Time.deltaTime);
@@ -119,6 +118,7 @@ public class UIPanelSwitcher : MonoBehaviour
         this.gameObject.GetComponent<RectTransform>().localPosition = Vector3.zero;
 
         alpha = 0.0f;
+        isFadingOut = false;
         isFadingIn = true;
         fadeSpeed = speed;
     }

@@ -565,15 +565,16 @@ public class UISubMenuOptions : MonoBehaviour
         Managers.Manager.Preference.Data.Horizon  = (UIGlobals.HorizonControl)revertHorizon;
         Managers.Manager.Preference.Data.Hand     = (UIGlobals.SteeringHand)revertHand;
 
-        // Only one revert value is restored, chosen by the steering mode that was just reverted,
-        // so a change made to the other mode's sensitivity during this visit stays in effect.
+        // Both modes' sensitivities are restored, the reverted mode's through the controller setting.
         if (Managers.Manager.Preference.Data.Steering == UIGlobals.SteeringControl.Tilt)
         {
             Managers.Manager.Preference.SetControllerSensitivity(revertTiltSensitivity);
+            Managers.Manager.Preference.Data.JoystickSensitivity = revertJoystickSensitivity;
         }
         else
         {
             Managers.Manager.Preference.SetControllerSensitivity(revertJoystickSensitivity);
+            Managers.Manager.Preference.Data.TiltSensitivity = revertTiltSensitivity;
         }
 
         // Revert Volume Settings

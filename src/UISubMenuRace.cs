@@ -51,9 +51,9 @@ public class UISubMenuRace : MonoBehaviour
 	void Start()
 	{
 		parent = this.gameObject.GetComponent<UIMenuMain>();
-		// Starts equal to the current colour, so the first refresh draws no logo until the colour
-		// changes.
-		previousBikeColor = Modules.Module.Stages.Data.CurrentBikeColor;
+		// Draws the current bike's logo and remembers its colour, so a refresh redraws it only
+		// when the colour changes.
+		SetBikeLogo();
 	}
 	#endregion
 

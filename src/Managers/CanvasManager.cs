@@ -58,8 +58,8 @@ namespace Managers {
 			{
 				Manager.Audio.PlayMenuBack();
 				if (callbackWhenDone != null) callbackWhenDone(false);	
-				// Returning here skips the reset below, so callbackWhenDone stays set after Close
-				// until the next ShowPopup overload replaces it.
+				// Cleared here too, so a later popup without a callback does not call this one.
+				callbackWhenDone = null;
 				return;
 			}
 
@@ -143,9 +143,8 @@ namespace Managers {
 		/// <summary>Setup the Popup</summary>
 		public void ShowPopup( Type t, string message )
 		{
-			// The plain overload always hides the Okay button, which is why the button-label
-			// overloads must set it active only after calling this one... they set it before, so
-			// here it ends up hidden again.
+			// The plain overload always hides the Okay button, so the button-label overload sets it
+			// active only after calling this one.
 			buttonOkay.gameObject.SetActive(false);
 
 			// While a popup is up, later calls are ignored, but overloads that set
@@ -180,10 +179,10 @@ namespace Managers {
 		public void ShowPopup( Type t, string message, string buttonLabel, Action<bool> callback )
 		{
 			callbackWhenDone = callback;
+			ShowPopup(t, message);
 			buttonOkay.gameObject.SetActive(true);
 			buttonOkay.GetComponentInChildren<Text>().text = buttonLabel;
 			buttonOkay.GetComponent<Image>().color = currentHilight;
-			ShowPopup(t, message);
 		}
 
 

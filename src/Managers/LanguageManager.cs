@@ -77,9 +77,8 @@ namespace Managers {
 
 			// Extract languages
 			XmlNodeList xmlNodeList = xmlDocument.GetElementsByTagName("languages"); // Edit this if changed
-			// GetElementsByTagName returns an empty list, not null, when the tag is absent, so
-			// this else branch is not reached and xmlNodeList[0] below is null instead.
-			if (xmlNodeList != null)
+			// GetElementsByTagName returns an empty list, not null, when the tag is absent.
+			if (xmlNodeList.Count > 0)
 			{
 				// A fresh dictionary each load, so switching language drops all words from the
 				// previous one.

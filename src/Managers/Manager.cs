@@ -57,9 +57,9 @@ namespace Managers{
 
 	   		if (!_preference || !_scene || !_language || !_canvas || !_audio || !_game || !_pool || !_network) 
 	   		{
-	   			// Goes through the DebugManager, so nothing is logged if it is missing or debug
-	   			// output is disabled.
-	   			Debug.Display("Couldn't find one of the Managers...", Extensions.MessageType.Error);
+	   			// Logged directly like the DebugManager report above: the DebugManager reads the
+	   			// preferences, which may be the missing one.
+	   			UnityEngine.Debug.Log("Couldn't find one of the Managers...");
 	   		}
 
 	   		// Keep the managers alive across scene loads

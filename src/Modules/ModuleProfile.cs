@@ -131,6 +131,7 @@ namespace Modules
         private void HandleEvent(ProfileActivity action, string code = "")
         {
             Managers.Manager.Debug.Display("Handling Event - " + action.ToString() + code.ToString(), Extensions.MessageType.Debug);
+            PublishEvent(action, code);
             switch (action)
             {
                 case ProfileActivity.LoginSessionCurrent:

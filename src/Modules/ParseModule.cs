@@ -61,6 +61,12 @@ namespace Modules
                 else if (task.IsFaulted)
                 {
                     var ex = task.Exception;
+                    // Only "no record yet" makes a new one; another failure would duplicate it.
+                    if (((ParseException)ex.InnerExceptions[0]).Code != ParseException.ErrorCode.ObjectNotFound)
+                    {
+                        Manager.Debug.Display("Parse - Save Was Faulted", MessageType.Error);
+                        return;
+                    }
                     Manager.Debug.Display("Parse - Save New Record", MessageType.Message);
                     ParseObject newRace = new ParseObject(trackName);
                     newRace["parentId"] = ParseUser.CurrentUser.ObjectId;
@@ -232,6 +238,7 @@ namespace Modules
                     return;
                 }
             }
+            wasShown = true;
             Manager.Canvas.ShowPopup(header, message, "Now", Callback);
         }
 

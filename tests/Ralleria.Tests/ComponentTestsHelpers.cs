@@ -145,6 +145,13 @@ namespace Ralleria.Tests
 			Assert.Equal(Vector3.zero, panel.transform.localPosition);
 			Step(0.3f);
 			Assert.Equal(Offscreen, panel.transform.localPosition);
+
+			// A fade-in stops a fade-out that is still running.
+			Call(s, "FadeOut", 4f);
+			Step(0.1f);
+			Call(s, "FadeIn", 2f);
+			Step(0.6f);
+			Assert.Equal((Vector3.zero, 1f, true), (panel.transform.localPosition, group.alpha, group.interactable));
 		}
 
 		[Fact]

@@ -59,18 +59,34 @@ namespace Ralleria.Tests
 				Assert.Contains("[Canvas" + menu + "]", screen);
 				Assert.Contains("gone [CanvasMain]", screen);
 				Assert.Equal(x, Host.Find("CameraRig").transform.position.x, 3);
+				Assert.DoesNotContain("[CanvasPopup]", w.Run("key Return"));
 				Assert.Contains("gone [Canvas" + menu + "]", w.Run("key Escape"));
 				Assert.Equal(0f, Host.Find("CameraRig").transform.position.x, 3);
 			}
 			Assert.Contains("OpenURL: https://example.com/fans", w.Run("click ButtonMainFacebook"));
 			Assert.Contains("OpenURL: https://example.com/share", w.Run("click ButtonMainShare"));
 			Assert.Contains("OpenURL: https://example.com/beta", w.Run("click ButtonMainBetaGroup"));
+			Assert.Contains("PopupMessage: " + Tr("messagePopupQuit"), w.Run("key Escape"));
+			Assert.Contains("gone [CanvasPopup]", w.Run("key Escape"));
 			Assert.Contains("PopupMessage: " + Tr("messagePopupQuit"), w.Run("key Return"));
 			Assert.Contains("gone [CanvasPopup]", w.Run("key Escape"));
 			Assert.Equal("MenuMain", Application.loadedLevelName);
 			w.Run("click ButtonMainExit");
 			Assert.Equal("MenuEnd", Application.loadedLevelName);
 			Assert.True(EngineHost.QuitRequested);
+		}
+
+		[Fact]
+		public void APopupShowsItsConfirmButtonAndAClosedPopupsCallbackIsNotCalledAgain()
+		{
+			using World w = Menu();
+			var answers = new List<bool>();
+			EngineHost.Execute(() => Manager.Canvas.ShowPopup(CanvasManager.Type.Warning, "Retry?", "Retry", answers.Add));
+			Assert.Contains("(ButtonPopupOkay) \"Retry\"", w.Show());
+			w.Run("click ButtonPopupClose");
+			EngineHost.Execute(() => Manager.Canvas.ShowPopup(CanvasManager.Type.Message, "Saved"));
+			w.Run("click ButtonPopupClose");
+			Assert.Equal(new[] { false }, answers);
 		}
 
 		[Theory]
@@ -96,6 +112,7 @@ namespace Ralleria.Tests
 			w.Start();
 			Menu(w);
 			string screen = w.Run("click ButtonMainRace");
+			Assert.Equal("lagenda115Z_orange", Host.Find("ImageRaceBikeLogo").GetComponent<Image>().sprite.name);
 			Assert.Contains("TextDetailsIndonesia: " + Tr("labelDistance") + ": 3.023 " + Tr("labelDistanceKm") + "\n" + Tr("labelDistanceCorners") + ": 13", screen);
 			Assert.False(Shown("ImageTrackLockedIndonesia"));
 			Assert.True(Shown("ImageTrackLockedJapan"));
@@ -300,6 +317,19 @@ namespace Ralleria.Tests
 			w.Run("click ButtonBoardBikeSelect", "click ButtonBoardLC135", "wait 1");
 			Assert.Empty(Rows());
 			Assert.Equal(2, Host.Find("PanelLeaderboardItems").transform.childCount);
+		}
+
+		[Fact]
+		public void ALookupReplacedByALaterOneDoesNotAnswerIt()
+		{
+			using World w = Menu();
+			Entry(TrackLocation.Malaysia, "Budi", BikeClass.Lagenda, "ID", 118.25f);
+			w.Run("click ButtonMainLeaderboard", "wait 1", "click ButtonLeaderboardRefresh", "wait 0.05", "click ButtonLeaderboardRefresh", "wait 0.07");
+			// The first refresh has been answered, the second not yet: the board still waits, its drawers shut.
+			Assert.Contains("TextLoadingInformation: Requesting", w.Show());
+			Assert.Contains("(ButtonTrackSelect) \"Malaysia\" [off]", w.Show());
+			w.Run("wait 1");
+			Assert.Equal(new[] { "1 Budi Lagenda 115Z  ID 01:58.25 id" }, Rows());
 		}
 
 		static UILeaderboardItem[] Items()

@@ -116,7 +116,11 @@ namespace Ralleria.Tests
 		public void FirstStartSignsTheDeviceUpAndLaterStartsReuseTheSession()
 		{
 			using World w = new World();
-			w.Run("wait 1");
+			var events = new System.Collections.Generic.List<ProfileActivity>();
+			ProfileModule.ProfileEvent record = (a, code) => events.Add(a);
+			ProfileModule.OnProfile += record;
+			try { w.Run("wait 1"); } finally { ProfileModule.OnProfile -= record; }
+			Assert.Equal(new[] { ProfileActivity.LoginError, ProfileActivity.UserCreateSuccess, ProfileActivity.LoginSuccess, ProfileActivity.UserUpdateLocalSuccess }, events);
 			ParseUser user = ParseUser.CurrentUser;
 			Assert.NotNull(user);
 			Assert.Equal("", Module.Profile.Data.PlayerName);
@@ -161,6 +165,16 @@ namespace Ralleria.Tests
 			ParseServer.Reset();
 			Assert.Contains("Using Cached Config", w.Start() + w.Run("wait 1"));
 			Assert.True(Build.Get<ParseConfig>(Module.ParseWrapper, "config").TryGetValue("announceHeaderEnglish", out header));
+		}
+
+		[Fact]
+		public void AManagerMissingAmongTheChildrenIsReportedWithoutAnException()
+		{
+			using World w = new World();
+			EngineHost.Execute(() => new GameObject("BareManager").AddComponent<Manager>());
+			string output = w.Run("show");
+			Assert.Contains("Couldn't find one of the Managers", output);
+			Assert.DoesNotContain("Exception", output);
 		}
 
 		[Fact]
