@@ -58,9 +58,6 @@ namespace Managers {
 			{
 				Manager.Audio.PlayMenuBack();
 				if (callbackWhenDone != null) callbackWhenDone(false);	
-				// Cleared here too, so a later popup without a callback does not call this one.
-				callbackWhenDone = null;
-				return;
 			}
 
 			else if (button == buttonOkay)

@@ -251,7 +251,6 @@ namespace Modules
                 {
                     return;
                 }
-                wasShown = confirm;
                 Application.OpenURL(link);
             }
         }
