@@ -23,6 +23,7 @@ public class BikesParent : MonoBehaviour
     private UIGlobals.BikeClass previousBikeClass;
     private UIGlobals.BikeColors previousBikeColor;
     private UISubMenuGarage parent;
+    private Texture2D numberTexture;
     
     private string bikeTextureDirectory = "BikeTextures";
 	
@@ -124,10 +125,17 @@ public class BikesParent : MonoBehaviour
     #region CreateNumber
     private void CreateNumber()
 	{
-		// Each call adds another BikeNumber component to this object.
-		BikeNumber numCreate = gameObject.AddComponent<BikeNumber>();
+		// One BikeNumber component makes every number, and the texture made before is destroyed.
+		BikeNumber numCreate = gameObject.GetComponent<BikeNumber>();
+		if (!numCreate) {
+			numCreate = gameObject.AddComponent<BikeNumber>();
+		}
+		if (numberTexture) {
+			Destroy(numberTexture);
+		}
 
         Texture2D newTexture = numCreate.CreateNumberTexture(Module.Profile.Data.PlayerNumber);
+		numberTexture = newTexture;
 	
 		for (int i = 0; i < bikes[2].numberPlate.Length; i ++) {
 			bikes[2].numberPlate[i].renderer.material.SetTexture("_MainTex", newTexture);

@@ -67,6 +67,9 @@ public class CameraDrag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,
 			if (isDragging) {
 				pitch -= inputPitch * speed * Time.deltaTime;
 				yaw += inputYaw * speed * Time.deltaTime;
+				// A drag's delta is used once; a pointer held still turns the camera no further.
+				inputPitch = 0;
+				inputYaw = 0;
 				
 				pitch = Mathf.Clamp(pitch, minPitch, maxPitch);
 				yaw = Mathf.Clamp(yaw, minYaw, maxYaw);

@@ -378,7 +378,7 @@ public class UIMenuGame : MonoBehaviour
     /// <summary>
     /// 1 m/s is 3.6 km/h; 10 m/s shows as about 36.
     /// </summary>
-    private float Convert_Ms_Kmh(float value) { return ClampZero(value * 3.599f); }
+    private float Convert_Ms_Kmh(float value) { return ClampZero(value * 3.6f); }
 
     private float ClampZero(float value)
     {

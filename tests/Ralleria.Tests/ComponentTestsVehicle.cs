@@ -185,6 +185,8 @@ namespace Ralleria.Tests
 		public void Wheel_SpinsSteersSkidsAndPops(bool zendero)
 		{
 			Rig r = Wheel(zendero);
+			// a wheel without the optional wide and vertical enhance colliders starts as well
+			Set(Wheel(zendero).colScript, zendero ? "wideCol" : "wideCollider", null, zendero ? "vertCol" : "vertCollider", null);
 			r.collider.rpm = 300f;
 			r.collider.steerAngle = 25f;
 			r.vehicle.spawnTime = 100f;

@@ -202,7 +202,8 @@ namespace Ralleria.Tests
 			w.Run("drag 100 0");
 			Assert.Equal("MenuLagendaColors_close", Host.Find("PanelLagendaColors").GetComponent<Animator>().CurrentState);
 			Assert.False(Get<UIButtonTabDrawer>(Host.Find("UIMenuMain").GetComponent<UISubMenuGarage>(), "buttonLagendaColors").isOpen);
-			Assert.InRange(Yaw(cam), start + 10f, drag.maxYaw + 0.01f);
+			// 100 px turn it 12 degrees however long the pointer is then held still, eased back a little since release
+			Assert.InRange(Yaw(cam), start + 5f, start + 12f);
 			w.Run("wait 5");
 			Assert.Equal(start, Yaw(cam), 0);
 		}

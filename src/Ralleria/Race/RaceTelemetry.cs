@@ -83,7 +83,7 @@ namespace Ralleria.Race
 
         private float Convert_Ms_Kmh(float value)
         {
-            return ClampZero(value * 3.599f);
+            return ClampZero(value * 3.6f);
         }
 
         /// <summary>

@@ -189,7 +189,7 @@ namespace Ralleria.UI
 			// we want our HUD to match our unit label (metric/imperial)
 			distUnit = RVP_Params.metricUnits ? 1f : 1.094f;
 			distUnit2 = RVP_Params.metricUnits ? " m" : " yds";
-			speedUnit = RVP_Params.metricUnits ? 3.599f : 2.237f;
+			speedUnit = RVP_Params.metricUnits ? 3.6f : 2.237f;
 		}
 
 		void Update ()
@@ -217,7 +217,6 @@ namespace Ralleria.UI
 					stuntIndicate = "Drift: ";
 					stunting = true;
 				}
-				stunting = true;
 				// Held at 100 while the stunt lasts, so the slide-out only starts once it ends.
 				stuntTimer = 100f;
 			}

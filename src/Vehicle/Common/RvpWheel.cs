@@ -96,8 +96,11 @@ namespace Vehicle.Common
 
 			rvpWheelCollider = wheelCollider.GetComponent<RvpWheelCollider>();
 
-			wideEnhance = rvpWheelCollider.wideCollider.GetComponent<RvpWheelEnhance>();
-			vertEnhance = rvpWheelCollider.vertCollider.GetComponent<RvpWheelEnhance>();
+			if(rvpWheelCollider.wideCollider && rvpWheelCollider.vertCollider)
+			{
+				wideEnhance = rvpWheelCollider.wideCollider.GetComponent<RvpWheelEnhance>();
+				vertEnhance = rvpWheelCollider.vertCollider.GetComponent<RvpWheelEnhance>();
+			}
 
 			vehicleParent = car.gameObject.GetComponent<VehicleParent>();
 

@@ -144,11 +144,11 @@ namespace Vehicle.UI
                 tempBoostMeter.gameObject.SetActive(false);
             }
             // Treats game distances and speeds as metres and m/s. 1.094 converts metres to yards,
-            // 3.599 gives km/h and 2.237 gives mph. For example, 10 m/s shows as 36 metric or 22
+            // 3.6 gives km/h and 2.237 gives mph. For example, 10 m/s shows as 36 metric or 22
             // imperial.
             distUnit = Common.VehicleParams.metricUnits ? 1f : 1.094f;
             distUnit2 = Common.VehicleParams.metricUnits ? " m" : " yds";
-            speedUnit = Common.VehicleParams.metricUnits ? 3.599f : 2.237f;
+            speedUnit = Common.VehicleParams.metricUnits ? 3.6f : 2.237f;
         }
 
         void Update()
@@ -174,10 +174,8 @@ namespace Vehicle.UI
                     stuntIndicate = "Drift: ";
                     stunting = true;
                 }
-                // This overrides the false set just above, so a drift always counts as stunting. A
-                // switch straight from a jump spends one frame with an empty indicator, and the
-                // next frame shows "Drift: ".
-                stunting = true;
+                // A switch straight from a jump clears the indicator and stops stunting for one
+                // frame. The next frame shows "Drift: ".
                 stuntTimer = 100f;
             }
             else if (!targetScript.oneGrounded && !targetScript.crashing)

@@ -249,7 +249,7 @@ namespace Zendero.Common
 			distUnit2 = ControlScript.metricUnits ? " m" : " yds";
 			// Multiplies speed per second into km/h or mph. For example, 20 reads as 72 km/h or 45
 			// mph.
-			speedUnit = ControlScript.metricUnits ? 3.599f : 2.237f;
+			speedUnit = ControlScript.metricUnits ? 3.6f : 2.237f;
 		}
 		
 		// Update is called once per frame
@@ -276,7 +276,6 @@ namespace Zendero.Common
 					stuntIndicate = "Drift: ";
 					stunting = true;
 				}
-				stunting = true;
 				stuntTimer = 100f;
 			}
 			//jump text

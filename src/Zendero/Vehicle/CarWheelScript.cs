@@ -99,8 +99,11 @@ namespace Zendero.Vehicle
 			
 			wheelScript = wheelCol.GetComponent<CarWheelColScript>();
 			
-			wideEnhance = wheelScript.wideCol.GetComponent<WheelEnhance>();
-			vertEnhance = wheelScript.vertCol.GetComponent<WheelEnhance>();
+			if(wheelScript.wideCol && wheelScript.vertCol)
+			{
+				wideEnhance = wheelScript.wideCol.GetComponent<WheelEnhance>();
+				vertEnhance = wheelScript.vertCol.GetComponent<WheelEnhance>();
+			}
 			
 			carScript = car.gameObject.GetComponent<VehicleParent>();
 			
