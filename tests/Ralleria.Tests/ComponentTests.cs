@@ -10,7 +10,7 @@ using static Play.Build;
 
 namespace Ralleria.Tests
 {
-	/// <summary>Jobs 16-22: components no scene holds, built as a scene would hold them and run by the engine's frames.</summary>
+	/// <summary>Components no scene holds, built as a scene would hold them and run by the engine's frames.</summary>
 	public sealed partial class ComponentTests : IDisposable
 	{
 		readonly StringBuilder log = new StringBuilder();
@@ -44,7 +44,7 @@ namespace Ralleria.Tests
 
 		static Texture2D Digit(string d) { return Resources.Load<Texture2D>("Numbers/numbers_" + d); }
 
-		// ---- Job 16: bike and race numbers
+		// ---- Bike and race numbers
 
 		[Fact]
 		public void Numbers_GoOnThePlatesAndSurfaces()
@@ -93,7 +93,7 @@ namespace Ralleria.Tests
 				}
 		}
 
-		// ---- Job 17: liveries
+		// ---- Liveries
 
 		[Fact]
 		public void Liveries_FollowTheCurrentColours()
@@ -137,7 +137,7 @@ namespace Ralleria.Tests
 			Assert.Equal(texture, Tex(GameObject.Find("Tank"))?.name);
 		}
 
-		// ---- Job 18: rider dance
+		// ---- Rider dance
 
 		[Fact]
 		public void RiderDance_FollowsTheMusic()

@@ -11,7 +11,7 @@ namespace Ralleria.Tests
 {
 	public sealed partial class ComponentTests
 	{
-		// ---- Job 22: helpers
+		// ---- Helpers
 
 		/// <summary>Spawn makes or reuses an instance, Despawn puts it back (a loose object is destroyed),
 		/// timed despawns wait, a scene load clears the pools.</summary>

@@ -14,7 +14,7 @@ namespace Ralleria.Tests
 {
 	public sealed partial class ComponentTests
 	{
-		// ---- Job 19: vehicle HUDs
+		// ---- Vehicle HUDs
 
 		/// <summary>A HUD as its scene holds it: a text mesh/renderer per element, the HUD camera, the vehicle.</summary>
 		static MonoBehaviour Hud(Type hudType, VehicleParentBase vehicle)
@@ -108,7 +108,7 @@ namespace Ralleria.Tests
 			Assert.Equal("", Shown(hud, "stuntScore"));
 		}
 
-		// ---- Job 19: wheels
+		// ---- Wheels
 
 		sealed class Rig
 		{
@@ -240,7 +240,7 @@ namespace Ralleria.Tests
 			Assert.Equal(1.2f, Get<float>(r.colScript, "grip"));
 		}
 
-		// ---- Job 20: telemetry
+		// ---- Telemetry
 
 		[Fact]
 		public void Telemetry_ReportsTheBikesState()
@@ -271,7 +271,7 @@ namespace Ralleria.Tests
 			Assert.Equal(0f, race.Speed());
 		}
 
-		// ---- Job 21: engine sound demo
+		// ---- Engine sound demo
 
 		[Fact]
 		public void EngineSound_FollowsTheArrowKeysAndSpace()

@@ -13,7 +13,7 @@ using static Play.Build;
 
 namespace Ralleria.Tests
 {
-	/// <summary>The main menu and its sub-menus (jobs 2-8), run as the player runs them.</summary>
+	/// <summary>The main menu and its sub-menus, run as the player runs them.</summary>
 	public class MenuTests
 	{
 		static World Menu(World w = null)

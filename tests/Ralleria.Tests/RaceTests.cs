@@ -15,7 +15,7 @@ using Object = UnityEngine.Object;
 
 namespace Ralleria.Tests
 {
-	/// <summary>Race start, race and results (jobs 9-11) on a track reached through the race menu.</summary>
+	/// <summary>Race start, race and results on a track reached through the race menu.</summary>
 	public class RaceTests
 	{
 		const string P = "Lagenda_Race(Clone)", D = "Lagenda_Race_Droid(Clone)";

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Ralleria.Tests
 {
-	/// <summary>Start screen, preferences, stage progress, profile, backend reports and languages (jobs 1, 12-15).</summary>
+	/// <summary>Start screen, preferences, stage progress, profile, backend reports and languages.</summary>
 	public class StartTests
 	{
 		[Fact]
