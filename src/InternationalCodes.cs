@@ -143,12 +143,11 @@ public class InternationalCodes : MonoBehaviour {
 		if (_codes == null) {
 			CreateCodeList();
 		}
-		Dictionary<string, string> results = new Dictionary<string, string>();
-		List<string> r2 = new List<string>();
+		List<string> results = new List<string>();
 
-		r2 = _codes.Values.Where(value => value.ToLower().Contains(str.ToLower())).ToList();
+		results = _codes.Values.Where(value => value.ToLower().Contains(str.ToLower())).ToList();
 
-		return r2.Count;
+		return results.Count;
 	}
 
 	/// <summary>
@@ -175,9 +174,9 @@ public class InternationalCodes : MonoBehaviour {
 	private void CreateCodeList() {
 		_codes = new Dictionary<string, string>();
 		
-		TextAsset logoTxt = Resources.Load("UI/Flags/CountryCodes_ISO2", typeof(TextAsset)) as TextAsset;
+		TextAsset codesText = Resources.Load("UI/Flags/CountryCodes_ISO2", typeof(TextAsset)) as TextAsset;
 		
-		_codes = logoTxt.text.Split('\n')     // split into lines
+		_codes = codesText.text.Split('\n')   // split into lines
 			.Select(s => s.Split(','))        // split into values
 				.ToDictionary(a => a[0], a => a[1].Trim());  // into a dictionary
 	}

@@ -20,7 +20,7 @@ public class MotorbikeSoundDemo : MonoBehaviour
 	/// <summary>
 	/// Engine speed kept between 1 and 3, used as a multiplier for pitch and volume.
 	/// </summary>
-	float currentEngineRmp = 1;
+	float currentEngineRpm = 1;
 
 	void Start()
 	{
@@ -78,33 +78,33 @@ public class MotorbikeSoundDemo : MonoBehaviour
 			throttle = -15.0f / 1000.0f;
 		}
 
-		currentEngineRmp += throttle;
-		currentEngineRmp = Mathf.Clamp(currentEngineRmp, 1.0f, 3.0f);
+		currentEngineRpm += throttle;
+		currentEngineRpm = Mathf.Clamp(currentEngineRpm, 1.0f, 3.0f);
 
 		// Exact comparison works because Clamp returns exactly 1.0 at the lower bound.
-		if (currentEngineRmp == 1) {
+		if (currentEngineRpm == 1) {
 			engineState = ENGINE_STATE.Idle;
 		}
 
 		if (engineState == ENGINE_STATE.Rev) {
-			currentBaseVolume = Mathf.Clamp(currentEngineRmp * 0.5f, 0.5f, 1.0f);
+			currentBaseVolume = Mathf.Clamp(currentEngineRpm * 0.5f, 0.5f, 1.0f);
 			// At rpm 1 this gives 0.1, so while revving the extra layer stays at its minimum
 			// volume.
-			currentExtraVolume = Mathf.Clamp(1.0f - (currentEngineRmp * 0.9f), 0.1f, 1.0f);
-			currentBasePitch = currentEngineRmp * 0.5f;
+			currentExtraVolume = Mathf.Clamp(1.0f - (currentEngineRpm * 0.9f), 0.1f, 1.0f);
+			currentBasePitch = currentEngineRpm * 0.5f;
 			currentExtraPitch = 0.5f;
 		}
 		else if (engineState == ENGINE_STATE.EngineBrake) {
-			currentBaseVolume = Mathf.Clamp(currentEngineRmp * 0.6f, 0.5f, 1.0f);
-			currentExtraVolume = Mathf.Clamp(1.0f - (currentEngineRmp * 0.3f), 0.1f, 1.0f);
-			currentBasePitch = currentEngineRmp * 0.4f;
-			currentExtraPitch = currentEngineRmp * 0.4f;
+			currentBaseVolume = Mathf.Clamp(currentEngineRpm * 0.6f, 0.5f, 1.0f);
+			currentExtraVolume = Mathf.Clamp(1.0f - (currentEngineRpm * 0.3f), 0.1f, 1.0f);
+			currentBasePitch = currentEngineRpm * 0.4f;
+			currentExtraPitch = currentEngineRpm * 0.4f;
 		}
 		else {
-			currentBaseVolume = Mathf.Clamp(currentEngineRmp * 0.5f, 0.5f, 1.0f);
-			currentExtraVolume = Mathf.Clamp(1.0f - (currentEngineRmp * 0.6f), 0.2f, 1.0f);
-			currentBasePitch = currentEngineRmp * 0.5f;
-			currentExtraPitch = currentEngineRmp * 0.5f;
+			currentBaseVolume = Mathf.Clamp(currentEngineRpm * 0.5f, 0.5f, 1.0f);
+			currentExtraVolume = Mathf.Clamp(1.0f - (currentEngineRpm * 0.6f), 0.2f, 1.0f);
+			currentBasePitch = currentEngineRpm * 0.5f;
+			currentExtraPitch = currentEngineRpm * 0.5f;
 		}
 
 		motorbikeBase.pitch = currentBasePitch;

@@ -237,8 +237,8 @@ public class UIMenuGame : MonoBehaviour
     {
         TimeSpan t_span = TimeSpan.FromSeconds(secs);
         // TimeSpan drops whole hours, so a lap past 60 minutes wraps. 83.456 s shows as 01:23.45.
-        int hundreths = (t_span.Milliseconds / 10);
-        return (string.Format("{0:D2}:{1:D2}.{2:D2}", t_span.Minutes, t_span.Seconds, hundreths));
+        int hundredths = (t_span.Milliseconds / 10);
+        return (string.Format("{0:D2}:{1:D2}.{2:D2}", t_span.Minutes, t_span.Seconds, hundredths));
     }
 
     //--------------------------------------------------

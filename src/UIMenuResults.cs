@@ -185,8 +185,8 @@ public class UIMenuResults : MonoBehaviour
         TimeSpan span = TimeSpan.FromSeconds(secs);
         // Milliseconds divided by 10 gives hundredths for the two-digit field; e.g. 437ms shows as
         // 43.
-        int milliSeconds = span.Milliseconds / 10;
-        string m = string.Format("{0:D2}:{1:D2}.{2:D2}", span.Minutes, span.Seconds, milliSeconds);
+        int hundredths = span.Milliseconds / 10;
+        string m = string.Format("{0:D2}:{1:D2}.{2:D2}", span.Minutes, span.Seconds, hundredths);
         return m;
     }
 

@@ -253,14 +253,14 @@ public class UISubMenuRace : MonoBehaviour
 	/// </summary>
 	void DoTrackInfo()
 	{
-		string metricIcon = " ";
+		string unitLabel = " ";
 		string trackDistanceMalaysia;
 		string trackDistanceIndonesia;
 		string trackDistanceJapan;
 
 		if(Managers.Manager.Preference.Data.Units == UIGlobals.UnitSetting.Metric)
 		{
-			metricIcon += Managers.Manager.Language.GetString("labelDistanceKm");
+			unitLabel += Managers.Manager.Language.GetString("labelDistanceKm");
 
 			trackDistanceMalaysia = UIGlobals.TracksInfo.Malaysia.length.ToString();
 			trackDistanceIndonesia = UIGlobals.TracksInfo.Indonesia.length.ToString();
@@ -268,7 +268,7 @@ public class UISubMenuRace : MonoBehaviour
 		}
 		else
 		{
-			metricIcon += Managers.Manager.Language.GetString("labelDistanceMiles");
+			unitLabel += Managers.Manager.Language.GetString("labelDistanceMiles");
 
 			trackDistanceMalaysia = ConvertToMiles(UIGlobals.TracksInfo.Malaysia.length);
 			trackDistanceIndonesia = ConvertToMiles(UIGlobals.TracksInfo.Indonesia.length);
@@ -278,9 +278,9 @@ public class UISubMenuRace : MonoBehaviour
 		string trackDistanceText = Managers.Manager.Language.GetString("labelDistance") + ": ";
 		string distanceCornersText = Managers.Manager.Language.GetString("labelDistanceCorners") + ": ";
 
-		textDetailsMalaysia.text = trackDistanceText + trackDistanceMalaysia + metricIcon + "\n" + distanceCornersText + UIGlobals.TracksInfo.Malaysia.corners;
-		textDetailsIndonesia.text = trackDistanceText + trackDistanceIndonesia + metricIcon + "\n" + distanceCornersText + UIGlobals.TracksInfo.Indonesia.corners;
-		textDetailsJapan.text = trackDistanceText + trackDistanceJapan + metricIcon + "\n" + distanceCornersText + UIGlobals.TracksInfo.Japan.corners;
+		textDetailsMalaysia.text = trackDistanceText + trackDistanceMalaysia + unitLabel + "\n" + distanceCornersText + UIGlobals.TracksInfo.Malaysia.corners;
+		textDetailsIndonesia.text = trackDistanceText + trackDistanceIndonesia + unitLabel + "\n" + distanceCornersText + UIGlobals.TracksInfo.Indonesia.corners;
+		textDetailsJapan.text = trackDistanceText + trackDistanceJapan + unitLabel + "\n" + distanceCornersText + UIGlobals.TracksInfo.Japan.corners;
 	}
 	#endregion
 }

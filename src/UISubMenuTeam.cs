@@ -262,11 +262,11 @@ public class UISubMenuTeam : MonoBehaviour
 
     void SetLocked()
     {
-        Modules.Options stagesLocked = Modules.Module.Stages.CurrentBikes();
+        Modules.Options bikesLocked = Modules.Module.Stages.CurrentBikes();
 
-        buttonGearLagenda.Locked = stagesLocked.item1;
-        buttonGearLC135.Locked = stagesLocked.item2;
-        buttonGearObrinor.Locked = stagesLocked.item3;
+        buttonGearLagenda.Locked = bikesLocked.item1;
+        buttonGearLC135.Locked = bikesLocked.item2;
+        buttonGearObrinor.Locked = bikesLocked.item3;
     }
 
     void SetSelectedGear()

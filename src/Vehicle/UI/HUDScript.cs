@@ -155,7 +155,7 @@ namespace Vehicle.UI
         {
             // Shadow offsets grow on narrower screens: 1920 px gives 1, 1280 px gives 1.5, and
             // anything 960 px or narrower is capped at 2. Screens wider than 1920 px stay at 1.
-            float scaleKeep = Mathf.Clamp(1920f / Screen.width, 1f, 2f);
+            float screenRatio = Mathf.Clamp(1920f / Screen.width, 1f, 2f);
             // Max pins the timer at exactly 0 so the equality test further down can fire. Starting
             // from 100, it reaches 0 after 5000 / delta frames.
             stuntTimer = Mathf.Max(0f, stuntTimer - 0.02f * Common.VehicleTiming.delta);
@@ -307,31 +307,31 @@ namespace Vehicle.UI
                 // The four shadows sit right, below, left and above the text to form an outline.
                 // Each offset is 0.012 at 1920 px and 0.018 at 1280 px.
                 Vector3 shad = stuntScoreShadow0.localPosition;
-                shad.x = 0.012f * scaleKeep;
+                shad.x = 0.012f * screenRatio;
                 stuntScoreShadow0.localPosition = shad;
                 shad = stuntScoreShadow1.localPosition;
-                shad.y = -0.012f * scaleKeep;
+                shad.y = -0.012f * screenRatio;
                 stuntScoreShadow1.localPosition = shad;
                 shad = stuntScoreShadow2.localPosition;
-                shad.x = -0.012f * scaleKeep;
+                shad.x = -0.012f * screenRatio;
                 stuntScoreShadow2.localPosition = shad;
                 shad = stuntScoreShadow3.localPosition;
-                shad.y = 0.012f * scaleKeep;
+                shad.y = 0.012f * screenRatio;
                 stuntScoreShadow3.localPosition = shad;
             }
             if (stuntScoreShadowSmall0 && stuntScoreShadowSmall1 && stuntScoreShadowSmall2 && stuntScoreShadowSmall3)
             {
                 Vector3 shad = stuntScoreShadowSmall0.localPosition;
-                shad.x = 0.012f * scaleKeep;
+                shad.x = 0.012f * screenRatio;
                 stuntScoreShadowSmall0.localPosition = shad;
                 shad = stuntScoreShadowSmall1.localPosition;
-                shad.y = -0.012f * scaleKeep;
+                shad.y = -0.012f * screenRatio;
                 stuntScoreShadowSmall1.localPosition = shad;
                 shad = stuntScoreShadowSmall2.localPosition;
-                shad.x = -0.012f * scaleKeep;
+                shad.x = -0.012f * screenRatio;
                 stuntScoreShadowSmall2.localPosition = shad;
                 shad = stuntScoreShadowSmall3.localPosition;
-                shad.y = 0.012f * scaleKeep;
+                shad.y = 0.012f * screenRatio;
                 stuntScoreShadowSmall3.localPosition = shad;
             }
             totalScoreText.text = "Score: " + targetScript.score.ToString("n0");
@@ -344,16 +344,16 @@ namespace Vehicle.UI
                 totalScoreShadow2Text.text = totalScoreText.text;
                 totalScoreShadow3Text.text = totalScoreText.text;
                 Vector3 shad = totalScoreShadow0.localPosition;
-                shad.x = 0.012f * scaleKeep;
+                shad.x = 0.012f * screenRatio;
                 totalScoreShadow0.localPosition = shad;
                 shad = totalScoreShadow1.localPosition;
-                shad.y = -0.012f * scaleKeep;
+                shad.y = -0.012f * screenRatio;
                 totalScoreShadow1.localPosition = shad;
                 shad = totalScoreShadow2.localPosition;
-                shad.x = -0.012f * scaleKeep;
+                shad.x = -0.012f * screenRatio;
                 totalScoreShadow2.localPosition = shad;
                 shad = totalScoreShadow3.localPosition;
-                shad.y = 0.012f * scaleKeep;
+                shad.y = 0.012f * screenRatio;
                 totalScoreShadow3.localPosition = shad;
             }
             if (tempScoreShadow0 && tempScoreShadow1 && tempScoreShadow2 && tempScoreShadow3)
@@ -363,16 +363,16 @@ namespace Vehicle.UI
                 tempScoreShadow2Text.text = tempScoreText.text;
                 tempScoreShadow3Text.text = tempScoreText.text;
                 Vector3 shad = tempScoreShadow0.localPosition;
-                shad.x = 0.012f * scaleKeep;
+                shad.x = 0.012f * screenRatio;
                 tempScoreShadow0.localPosition = shad;
                 shad = tempScoreShadow1.localPosition;
-                shad.y = -0.012f * scaleKeep;
+                shad.y = -0.012f * screenRatio;
                 tempScoreShadow1.localPosition = shad;
                 shad = tempScoreShadow2.localPosition;
-                shad.x = -0.012f * scaleKeep;
+                shad.x = -0.012f * screenRatio;
                 tempScoreShadow2.localPosition = shad;
                 shad = tempScoreShadow3.localPosition;
-                shad.y = 0.012f * scaleKeep;
+                shad.y = 0.012f * screenRatio;
                 tempScoreShadow3.localPosition = shad;
             }
         }
