@@ -48,13 +48,13 @@ public class BikeNumber : MonoBehaviour {
 		texture.SetPixels(0,0, _maxWidth *2, _maxHeight, clearBitmap);
 		
 		// Load the textures
-		Texture2D numberTexture1 = Resources.Load(_resource + first.ToString(), typeof(Texture2D)) as Texture2D;
+		Texture2D numberTexture1 = Resources.Load(_resource + first, typeof(Texture2D)) as Texture2D;
 		int startX = _maxWidth - numberTexture1.width /2;
 		Color[] pix1 = numberTexture1.GetPixels();
 		
 		if(!single) {
 			
-			Texture2D numberTexture2 = Resources.Load(_resource + second.ToString(), typeof(Texture2D)) as Texture2D;
+			Texture2D numberTexture2 = Resources.Load(_resource + second, typeof(Texture2D)) as Texture2D;
 			
 			startX = (_maxWidth*2 - (numberTexture1.width + numberTexture2.width))/2;
 			Color[] pix2 = numberTexture2.GetPixels();

@@ -134,8 +134,7 @@ public class Collectable : MonoBehaviour {
 		if (Physics.Raycast(transform.position, Vector3.down, out hit)) {
 			
 			if (hit.transform.CompareTag("Track") && hit.distance != _height) {
-				Vector3 newPosition = new Vector3(gameObject.transform.position.x, hit.point.y + _height, gameObject.transform.position.z);
-				gameObject.transform.position = newPosition;
+				gameObject.transform.position = new Vector3(gameObject.transform.position.x, hit.point.y + _height, gameObject.transform.position.z);
 			}
 		}
 	}

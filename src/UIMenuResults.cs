@@ -128,8 +128,7 @@ public class UIMenuResults : MonoBehaviour
         textResultsTotalTime.text = BuildLapSpan(total);
 
         // upgrade race stage
-        UIGlobals.UpgradedStage d = Module.Stages.UpgradeStage(racePosition, raceTime);
-        switch (d)
+        switch (Module.Stages.UpgradeStage(racePosition, raceTime))
         {
             case (UIGlobals.UpgradedStage.NewTrack):
                 textProgressInfo.text = Manager.Language.GetString("labelProgressInfoTrack");
@@ -186,8 +185,7 @@ public class UIMenuResults : MonoBehaviour
         // Milliseconds divided by 10 gives hundredths for the two-digit field; e.g. 437ms shows as
         // 43.
         int hundredths = span.Milliseconds / 10;
-        string m = string.Format("{0:D2}:{1:D2}.{2:D2}", span.Minutes, span.Seconds, hundredths);
-        return m;
+        return string.Format("{0:D2}:{1:D2}.{2:D2}", span.Minutes, span.Seconds, hundredths);
     }
 
     /// <summary>
@@ -203,8 +201,7 @@ public class UIMenuResults : MonoBehaviour
         int suffix = index;
         // Caps only the upper end; a negative position would index out of range.
         if (suffix >= Pos.Length) { suffix = Pos.Length - 1; } // cap length
-        string m = string.Format("{0}{1}", index, Pos[suffix]);
-        return m;
+        return string.Format("{0}{1}", index, Pos[suffix]);
     }
 
     /// <summary>

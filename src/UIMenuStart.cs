@@ -7,11 +7,11 @@ using UnityEngine.UI;
 /// </summary>
 public class UIMenuStart : MonoBehaviour
 {
-    [HeaderAttribute("BRIDENIX Logo Introduction")]
+    [Header("BRIDENIX Logo Introduction")]
     [SerializeField] bool playIntroduction;
     [SerializeField] BRIDENIXIntroduction bridenixIntroduction;
 
-    [HeaderAttribute("Start Menu")]
+    [Header("Start Menu")]
     [SerializeField] UICanvasSwitcher canvasStart;
     [SerializeField] Button buttonStart;
     [SerializeField] Button buttonLanguage;

@@ -80,7 +80,7 @@ namespace Managers
 				return pools[po.PrefabName].Spawn();			
 			}
 			else
-				return Object.Instantiate(go) as GameObject;
+				return Object.Instantiate(go);
 		}
   	
 		// Send a gameobject back to its pool

@@ -23,7 +23,7 @@ namespace Managers
 			GameObject go = instances.Find(i => !i.activeSelf);
 			if (go == null)
 			{
-				go = Object.Instantiate(prefab.gameObject) as GameObject;
+				go = Object.Instantiate(prefab.gameObject);
 				if (parent != null) go.transform.SetParent(parent.transform);
 				instances.Add(go);
 			}

@@ -162,16 +162,14 @@ namespace Modules
         {
             SHA1CryptoServiceProvider cryptoTransformSHA1 = new SHA1CryptoServiceProvider();
             byte[] encodedPassword = new UTF8Encoding().GetBytes(deviceId);
-            string hash = BitConverter.ToString(cryptoTransformSHA1.ComputeHash(encodedPassword)).Replace("-", string.Empty);
-            return hash;
+            return BitConverter.ToString(cryptoTransformSHA1.ComputeHash(encodedPassword)).Replace("-", string.Empty);
         }
 
         private string DevicePasswordString(string deviceString)
         {
             SHA1CryptoServiceProvider cryptoTransformSHA1 = new SHA1CryptoServiceProvider();
             byte[] encodedPassword = new UTF8Encoding().GetBytes(deviceString);
-            string hash = BitConverter.ToString(cryptoTransformSHA1.ComputeHash(encodedPassword)).Replace("-", string.Empty);
-            return hash;
+            return BitConverter.ToString(cryptoTransformSHA1.ComputeHash(encodedPassword)).Replace("-", string.Empty);
         }
 
         private string AnonEmailString()

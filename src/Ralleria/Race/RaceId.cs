@@ -13,7 +13,7 @@ namespace Ralleria.Race
     /// </summary>
     public class RaceId : MonoBehaviour, IComparer<RaceId>
     {
-        private Ralleria.Common.WaypointProgressTracker wpt;
+        private WaypointProgressTracker wpt;
 
         /// <summary>
         /// -1 means no lap has been timed yet, and CurrentBestLapTime reports it as 0.
@@ -96,10 +96,10 @@ namespace Ralleria.Race
         /// </summary>
         private void Start()
         {
-            wpt = gameObject.GetComponent<Ralleria.Common.WaypointProgressTracker>();
+            wpt = gameObject.GetComponent<WaypointProgressTracker>();
 
-            isPlayer = (gameObject.CompareTag ("Player")) ? true : false;
-            isDroid = (gameObject.CompareTag("Droid")) ? true : false;
+            isPlayer = gameObject.CompareTag ("Player");
+            isDroid = gameObject.CompareTag("Droid");
         }
 
         private void FixedUpdate()

@@ -121,8 +121,7 @@ namespace Ralleria.Race
             if (player != null)
             {
                 marker = (GameObject)Instantiate(raceMarker, player.transform.position, Quaternion.identity);
-                Sprite newSprite = Resources.Load<Sprite>("Race/markerPlayer");
-                marker.GetComponent<Image>().sprite = newSprite;
+                marker.GetComponent<Image>().sprite = Resources.Load<Sprite>("Race/markerPlayer");
 
                 Manager.Debug.Display("Adding player marker...");
 

@@ -45,9 +45,7 @@ namespace Ralleria.Race
         public float Rpm () {
 
             // This is a fraction of maxRPM, 1.0 at max, and it is not clamped.
-            float rpm = bikeController.motorRPM / bikeController.bikeSetting.maxRPM;
-
-            return rpm;
+            return bikeController.motorRPM / bikeController.bikeSetting.maxRPM;
         }
 
         public string Gear ()

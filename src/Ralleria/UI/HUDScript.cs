@@ -199,8 +199,8 @@ namespace Ralleria.UI
 			
 			// update our stunt display
 			stuntTimer = Mathf.Max(0f, stuntTimer - 0.02f * RVP_Timing.delta);
-			// This must be captured before `stunting` is recomputed. Line 314 uses it to detect
-			// the first frame of a new stunt.
+			// This must be captured before `stunting` is recomputed. The stunting text below uses it
+			// to detect the first frame of a new stunt.
 			wasStunting = stunting;
 			// Drifting is checked first, so a drift that happens while airborne shows as a drift.
 			if (targetScript.drifting && Mathf.Round(targetScript.driftDist) > 0f)
@@ -495,8 +495,8 @@ namespace Ralleria.UI
 		/// </summary>
 		void OnGUI()
 		{
-			GUI.Label(new Rect(((Vector3)new Vector2(0.02f, 0.15f)).NormalViewPos().x, ((Vector3)new Vector2(0.02f, 0.15f)).NormalViewPos().y, 100f, 100f), "HUD Size");
-			cam.orthographicSize = GUI.HorizontalSlider(new Rect(((Vector3)new Vector2(0.02f, 0.2f)).NormalViewPos().x, ((Vector3)new Vector2(0.02f, 0.2f)).NormalViewPos().y, ((Vector3)new Vector2(0.1f, 0.01f)).NormalViewPos().x, 20f), cam.orthographicSize, 2f, 7f);
+			GUI.Label(new Rect(F.NormalViewPos(new Vector2(0.02f, 0.15f)).x, F.NormalViewPos(new Vector2(0.02f, 0.15f)).y, 100f, 100f), "HUD Size");
+			cam.orthographicSize = GUI.HorizontalSlider(new Rect(F.NormalViewPos(new Vector2(0.02f, 0.2f)).x, F.NormalViewPos(new Vector2(0.02f, 0.2f)).y, F.NormalViewPos(new Vector2(0.1f, 0.01f)).x, 20f), cam.orthographicSize, 2f, 7f);
 		}
 	}
 }

@@ -379,10 +379,10 @@ namespace Vehicle.UI
 
         void OnGUI()
         {
-            GUI.Label(new Rect(((Vector3)new Vector2(0.02f, 0.15f)).NormalViewPos().x, ((Vector3)new Vector2(0.02f, 0.15f)).NormalViewPos().y, 100, 100), "HUD Size");
+            GUI.Label(new Rect(F.NormalViewPos(new Vector2(0.02f, 0.15f)).x, F.NormalViewPos(new Vector2(0.02f, 0.15f)).y, 100, 100), "HUD Size");
             // HUD items are placed by viewport, so their positions hold. A larger orthographic
             // size, anywhere in the 2 to 7 range, draws them smaller.
-            cam.orthographicSize = GUI.HorizontalSlider(new Rect(((Vector3)new Vector2(0.02f, 0.2f)).NormalViewPos().x, ((Vector3)new Vector2(0.02f, 0.2f)).NormalViewPos().y, ((Vector3)new Vector2(0.1f, 0.01f)).NormalViewPos().x, 20f), cam.orthographicSize, 2f, 7f);
+            cam.orthographicSize = GUI.HorizontalSlider(new Rect(F.NormalViewPos(new Vector2(0.02f, 0.2f)).x, F.NormalViewPos(new Vector2(0.02f, 0.2f)).y, F.NormalViewPos(new Vector2(0.1f, 0.01f)).x, 20f), cam.orthographicSize, 2f, 7f);
         }
     }
 }

@@ -692,10 +692,9 @@ namespace Zendero.Vehicle
 				wheelScript.wideCol.transform.localPosition = lPos;
 				
 				lPos = wheelScript.vertCol.transform.localPosition;
-				// Keeps vertCol's centre half its height up along the cambered wheel axis;
-				// 0.0174532925 converts degrees to radians.
-				lPos.x = transform.localPosition.x - Mathf.Sin(wheelScript.camber * 0.0174532925f) * (wheelScript.vertCol.height * 0.5f);
-				lPos.y = transform.localPosition.y + Mathf.Cos(wheelScript.camber * 0.0174532925f) * (wheelScript.vertCol.height * 0.5f);
+				// Keeps vertCol's centre half its height up along the cambered wheel axis.
+				lPos.x = transform.localPosition.x - Mathf.Sin(wheelScript.camber * Mathf.Deg2Rad) * (wheelScript.vertCol.height * 0.5f);
+				lPos.y = transform.localPosition.y + Mathf.Cos(wheelScript.camber * Mathf.Deg2Rad) * (wheelScript.vertCol.height * 0.5f);
 				wheelScript.vertCol.transform.localPosition = lPos;
 			}
 
